@@ -260,7 +260,6 @@ public class Fighter : Controller
                 weapon.gameObject.SetActive(false);
             weapon = newWeapon;
             weapon.fighter = this;
-            RestoreWeapon();
 
             if (type == Type.Player)
             {
@@ -274,6 +273,7 @@ public class Fighter : Controller
                 weapon.gameObject.layer = LayerMask.NameToLayer("EnemyMelee");
                 weapon.activeLayer = "EnemyMelee";
             }
+            RestoreWeapon();
         }
     }
 

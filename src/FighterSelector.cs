@@ -360,7 +360,7 @@ public class FighterSelector:ZALTANO.ZALTANOPanel
 	{
 		// Looks up the fighter product by the selected fighter's index in the pool.
 		Purchaser.BuyProductID (GameManager.Instance.purchaser.products.Find (p => {
-			return p.type == Purchaser.GameProduct.GameProductType.Fighter && p.index == GameManager.Instance.GetFighterIndex (selectedFighter);
+			return p.type == Purchaser.GameProduct.ProdType.Fighter && p.index == GameManager.Instance.GetFighterIndex (selectedFighter);
 		}));
 		Analytics.LogEvent ("Fighter Selection Screen", "Button Event", "Buy Using Real Money");
 	}

@@ -52,4 +52,46 @@ public static class Helper
 		}
 		transform.localEulerAngles = s;
 	}
+
+	public static T Random<T>(this T[] array)
+	{
+		return array[UnityEngine.Random.Range(0, array.Length)];
+	}
+
+	/// <summary>
+	/// World width and height of an orthographic camera's view.
+	/// </summary>
+	public static Vector2 GetSize(this Camera camera)
+	{
+		float height = camera.orthographicSize * 2f;
+		return new Vector2(height * camera.aspect, height);
+	}
+
+	/// <summary>
+	/// Reparents keeping the world position and the local scale, which SetParent alone would
+	/// change to keep the world scale.
+	/// </summary>
+	public static void SetParentAndKeepScale(this Transform transform, Transform parent)
+	{
+		Vector3 scale = transform.localScale;
+		transform.SetParent(parent);
+		transform.localScale = scale;
+	}
+
+	public static void SetLocalZ(this Transform transform, float z)
+	{
+		Vector3 p = transform.localPosition;
+		p.z = z;
+		transform.localPosition = p;
+	}
+
+	/// <summary>
+	/// Sets the connected anchor to where the anchor is now, so the joint holds the present pose.
+	/// </summary>
+	public static void JoinAnchors(this HingeJoint2D joint)
+	{
+		joint.autoConfigureConnectedAnchor = false;
+		Vector3 anchor = joint.transform.TransformPoint(joint.anchor);
+		joint.connectedAnchor = joint.connectedBody != null ? (Vector2)joint.connectedBody.transform.InverseTransformPoint(anchor) : (Vector2)anchor;
+	}
 }

@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using ZALTANO;
 using UnityEngine.SceneManagement;
-using UnityEngine.Analytics;
 
 using GooglePlayGames;
 

@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using ZALTANO;
 using UnityEngine.SceneManagement;
-using UnityEngine.Analytics;
 
 /// <summary>
 /// Pause panel. Its children are bound by name on Init.

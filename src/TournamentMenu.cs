@@ -194,6 +194,7 @@ public class TournamentMenu : ZALTANOPanel
         // currentStage - 1 is the index of the opponent just beaten. KillFighter ignores -1.
         board.KillFighter(GameManager.Instance.currentTournament.currentStage - 1);
         ShowBackButton(false);
+        StartCoroutine(FlashOpponent(3, 0.4f, MoveForward));
       
 
         AdsService adsSrv = AdsService.SharedInstance();

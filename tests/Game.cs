@@ -1,0 +1,47 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+// Boots the player at scene 0 with its own PlayerPrefs folder and drives it with the example's commands.
+public class Game : IDisposable
+{
+    public readonly string dir = Path.Combine(Path.GetTempPath(), "flailtests", Guid.NewGuid().ToString("N"));
+    public readonly List<string> log = new List<string>();
+
+    public Game(bool net = true)
+    {
+        PlayerLoop.onLog += OnLog;
+        Restart(net);
+    }
+
+    public void Restart(bool net = true)
+    {
+        Program.Start(dir);
+        PlayerLoop.networkReachable = net;
+        PlayerLoop.Run(2);
+    }
+
+    void OnLog(string line, LogType type) { log.Add(line); }
+
+    public Game Do(params string[] commands)
+    {
+        foreach (string c in commands) Program.Run(c);
+        return this;
+    }
+
+    public string Screen() { return Program.Show(); }
+
+    public bool Logged(string text) { return log.Exists(l => l.Contains(text)); }
+
+    public void NoExceptions() { Assert.DoesNotContain(log, l => l.StartsWith("[exception]")); }
+
+    public void Dispose()
+    {
+        PlayerLoop.onLog -= OnLog;
+        PlayerLoop.Reset();
+    }
+}
