@@ -25,6 +25,7 @@ public static class Program
             try { Run(line); }
             catch (Exception e) { Console.WriteLine("(" + e.GetType().Name + ": " + e.Message + ")"); }
         }
+        PlayerLoop.Reset(); // the player quits: Unity writes PlayerPrefs to disk on quit
     }
 
     // Starts the player at scene 0, with PlayerPrefs in dir (or the default folder).
@@ -175,8 +176,9 @@ public static class Program
     {
         string path = Path(t, ui);
         Button button = t.GetComponent<Button>();
-        if (button)
-            sb.AppendLine("  button " + path + (button.interactable ? "" : " (disabled)"));
+        if (button) // [sprite]: art the game put on it in place of the scene's own
+            sb.AppendLine("  button " + path + (button.interactable ? "" : " (disabled)")
+                + (button.image && button.image.sprite && button.image.sprite.name != Clean(t.name) ? " [" + button.image.sprite.name + "]" : ""));
         Graphic g = t.GetComponent<Graphic>();
         if (!g || !Seen(g))
             return;

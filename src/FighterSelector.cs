@@ -382,6 +382,8 @@ public class FighterSelector:ZALTANO.ZALTANOPanel
 	/// </summary>
 	void OnPurchase (Purchaser.GameProduct obj)
 	{
+		if (obj.type != Purchaser.GameProduct.ProdType.Fighter)
+			return;
 		GameManager.Instance.UnlockFighter (GameManager.Instance.fighterPool [obj.index]);
 		GameManager.Instance.SaveGame ();
 		ShowUnlockButtons (false);

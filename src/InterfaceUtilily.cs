@@ -507,7 +507,7 @@ public class InterfaceUtilily : MonoBehaviour
             return distance1.sqrMagnitude.CompareTo((p2.transform.position - target.position).sqrMagnitude);
         });
 
-        return items[items.Count - 1];
+        return items[0];
     }
 
     public static T FarestItem<T>(List<T> items, Transform target) where T : MonoBehaviour
@@ -520,7 +520,7 @@ public class InterfaceUtilily : MonoBehaviour
             return distance1.sqrMagnitude.CompareTo((p2.transform.position - target.position).sqrMagnitude);
         });
 
-        return items[0];
+        return items[items.Count - 1];
     }
 
     public static Vector3 Offset(Vector3 targetPosition, Vector3 offset)

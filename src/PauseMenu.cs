@@ -47,6 +47,7 @@ public class PauseMenu : ZALTANOPanel {
     void OnMainMenu() {
         if(!isAnimating) {
             // Animation guard as in OnResume; the event is logged either way.
+            Hide(true);
             GameManager.Instance.GoToMainMenu(false);
         }
         Analytics.LogEvent("Pause Screen", "Button Event", "Main Menu");

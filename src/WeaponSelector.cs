@@ -201,12 +201,13 @@ public class WeaponSelector : ZALTANOPanel {
 	}
 	void OnPurchaseSuceeded(string id)
 	{
-		// The product found by id is passed on but unused; the weapon unlocked is the one shown
-		// now.
+		// Only a weapon product unlocks here; the weapon unlocked is the one shown now.
 		OnPurchase(GameManager.Instance.purchaser.products.Find(p => p.id == id));
 	}
 	void OnPurchase(Purchaser.GameProduct obj)
 	{
+		if (obj.type != Purchaser.GameProduct.ProdType.Weapon)
+			return;
 		GameManager.Instance.UnlockWeapon(GameManager.Instance.playerWeaponPool[currentWeapon]);
 		GameManager.Instance.SaveGame();
 		ShowUnlockButtons(false);

@@ -20,8 +20,11 @@ public class Game : IDisposable
 
     public void Restart(bool net = true)
     {
-        Program.Start(dir);
-        PlayerLoop.networkReachable = net;
+        PlayerLoop.Reset();
+        Application.persistentDataPath = dir;
+        PlayerLoop.networkReachable = net; // before the boot: Awake fetches ads and the rate-us reply
+        GameScenes.Install();
+        PlayerLoop.Boot(0);
         PlayerLoop.Run(2);
     }
 
@@ -37,11 +40,22 @@ public class Game : IDisposable
 
     public bool Logged(string text) { return log.Exists(l => l.Contains(text)); }
 
+    // The count-down shows 3, 2, 1 a second apart; the first is on screen now.
+    public void CountsDown()
+    {
+        for (int i = 3; i > 0; i--)
+        {
+            Assert.Contains("countDown_text: \"" + i + "\"", Screen());
+            if (i > 1) Do("wait 1");
+        }
+    }
+
     public void NoExceptions() { Assert.DoesNotContain(log, l => l.StartsWith("[exception]")); }
 
     public void Dispose()
     {
         PlayerLoop.onLog -= OnLog;
         PlayerLoop.Reset();
+        if (Directory.Exists(dir)) Directory.Delete(dir, true);
     }
 }

@@ -52,8 +52,10 @@ public static partial class GameScenes
     /// <summary>The arena: background quad, walls with their pusher Animators, ground, two crowds, three backgrounds.</summary>
     static void Arena()
     {
-        var env = Child(null, "Enviroment", typeof(EnviromentManager)).GetComponent<EnviromentManager>();
-        var bg = Child(env.transform, "BG", new Vector3(0, 0, 10), typeof(MeshRenderer));
+        // At the fighters' height (their spots are at viewport y 0.38 of a 10-high view): Init puts the walls at the
+        // arena's y, and a fighter's pusher only fires within 0.6 of its wall. The background stays centred on the view.
+        var env = Child(null, "Enviroment", new Vector3(0, -1.2f, 0), typeof(EnviromentManager)).GetComponent<EnviromentManager>();
+        var bg = Child(env.transform, "BG", new Vector3(0, 1.2f, 10), typeof(MeshRenderer));
         bg.GetComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("Unlit/Texture")) { name = "background" };
         foreach (string side in new[] { "wallLeft", "wallRight" })
         {

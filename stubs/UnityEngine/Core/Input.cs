@@ -18,7 +18,7 @@ namespace UnityEngine
     {
         internal static readonly HashSet<KeyCode> held = new HashSet<KeyCode>(), down = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
         internal static readonly HashSet<KeyCode> nextDown = new HashSet<KeyCode>(), nextUp = new HashSet<KeyCode>();
-        internal static readonly List<Touch> touchList = new List<Touch>();
+        internal static readonly List<Touch> touchList = new List<Touch>(), nextTouches = new List<Touch>();
 
         public static bool GetKey(KeyCode key) { return held.Contains(key) || down.Contains(key); }
         public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
@@ -45,9 +45,10 @@ namespace UnityEngine
             down.Clear(); up.Clear();
             down.UnionWith(nextDown); up.UnionWith(nextUp);
             nextDown.Clear(); nextUp.Clear();
+            touchList.Clear(); touchList.AddRange(nextTouches); nextTouches.Clear();
         }
 
-        internal static void Reset() { held.Clear(); down.Clear(); up.Clear(); nextDown.Clear(); nextUp.Clear(); touchList.Clear(); }
+        internal static void Reset() { held.Clear(); down.Clear(); up.Clear(); nextDown.Clear(); nextUp.Clear(); touchList.Clear(); nextTouches.Clear(); }
     }
 
     public struct LayerMask

@@ -371,6 +371,9 @@ namespace UnityEngine
 
         public static void Key(KeyCode key) { Input.nextDown.Add(key); }
 
+        // A touch at a screen position in that phase during the next frame only.
+        public static void Touch(Vector2 position, TouchPhase phase) { Input.nextTouches.Add(new Touch { position = position, phase = phase }); }
+
         public static void Hold(KeyCode key, bool down)
         {
             if (down) { if (Input.held.Add(key)) Input.nextDown.Add(key); }
