@@ -40,8 +40,6 @@ public class SoundManager : MonoBehaviour
         audience.clip = crowd;
 
         SetMute(GameManager.Instance.data.mute);
-        // The game opens on the main menu.
-        StartMusic(ThemeMode.MENU);
     }
 
     /// <summary>

@@ -54,9 +54,6 @@ public class FightTests
     [Fact]
     public void GameOverContinueByVideoRetryReviewMenuAndAds()
     {
-        // A fresh launch of the app: the game's counters of game overs start again.
-        GameManager.gameOverCount = 0;
-        typeof(WinScreen).GetField("continueByVideoCounter", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, 0);
         using (var game = StartEndless())
         {
             System.Func<int> interstitials = () => game.log.FindAll(l => l.Contains("[ads] interstitial shown")).Count;

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -18,14 +19,24 @@ public class Game : IDisposable
         Restart(net);
     }
 
+    // A fresh launch of the app: the engine and the game's own statics start again.
     public void Restart(bool net = true)
     {
         PlayerLoop.Reset();
+        GameManager.gameOverCount = GameManager.stageCount = 0;
+        SetStatic(typeof(WinScreen), "continueByVideoCounter", 0);
+        foreach (string name in new[] { "m_StoreController", "m_StoreExtensionProvider", "onProductPurchasedSucceed", "onProductPurchasedFailed" })
+            SetStatic(typeof(Purchaser), name, null);
         Application.persistentDataPath = dir;
         PlayerLoop.networkReachable = net; // before the boot: Awake fetches ads and the rate-us reply
         GameScenes.Install();
         PlayerLoop.Boot(0);
         PlayerLoop.Run(2);
+    }
+
+    static void SetStatic(Type type, string name, object value)
+    {
+        type.GetField(name, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, value);
     }
 
     void OnLog(string line, LogType type) { log.Add(line); }

@@ -185,11 +185,11 @@ public class RulesTests
             Assert.True(game.Logged("ProcessPurchase: PASS. Product: '" + id + "'"));
             Assert.True(gm.IsFighterUnlocked(1));
             Assert.False(gm.IsFighterUnlocked(2));
+            Product product = Purchaser.m_StoreController.products.WithID(id);
+            string receipt = product.receipt;
             game.Restart();
             Assert.True(GameManager.Instance.IsFighterUnlocked(1));
 
-            Product product = Purchaser.m_StoreController.products.WithID(id);
-            string receipt = product.receipt;
             var validator = new CrossPlatformValidator(GooglePlayTangle.Data(), AppleTangle.Data(), Application.bundleIdentifier);
             Assert.Equal(id, validator.Validate(receipt).Single().productID);
             var other = new CrossPlatformValidator(GooglePlayTangle.Data(), AppleTangle.Data(), "com.other.game");
