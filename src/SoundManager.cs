@@ -59,10 +59,7 @@ public class SoundManager : MonoBehaviour
 
     public void Play(AudioClip clip, float volume = 1)
     {
-        if (clip != null)
-        {
-            effects.PlayOneShot(clip, volume);
-        }
+        effects.PlayOneShot(clip, volume);
     }
 
     public void SetMute(bool mute)

@@ -162,6 +162,8 @@ public class TournamentMenu : ZALTANOPanel
         Tournament tournament = new Tournament(fighter, GameManager.Instance.currentTournament);
 
         GameManager.Instance.currentTournament = tournament;
+        // Its first FIGHT starts a session with its own player, not a continue of the last one.
+        inProgress = false;
       
 
         // Needs at least five opponents; fewer throws an index error.

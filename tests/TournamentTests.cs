@@ -143,4 +143,34 @@ public class TournamentTests
             game.NoExceptions();
         }
     }
+
+    [Fact]
+    public void NewFighterChosenAfterTournamentLossIsTheOneWhoFights()
+    {
+        using (var game = new Game())
+        {
+            game.Do("click UI/MainMenu/tournament_button", "wait 1", "click UI/FighterSelector/next_button", "wait 1");
+            game.Do("click UI/TournamentMenu/next_button", "wait 1");
+            for (int i = 0; i < 3; i++) game.Do("hit enemy head 8", "wait 2.5");
+            game.Do("wait 4", "click UI/GameOverScreen/retry_button", "wait 1", "click UI/TournamentMenu/back_button", "wait 1");
+            game.Do("click UI/FighterSelector/right_button", "wait 0.5", "click UI/FighterSelector/review_button", "wait 3");
+            game.Do("click UI/FighterSelector/next_button", "wait 1", "click UI/TournamentMenu/next_button", "wait 1");
+            Assert.Same(GameManager.Instance.fighterPool[1], GameManager.Instance.player);
+            Assert.Same(GameManager.Instance.currentTournament.opponents[0], GameManager.Instance.enemy);
+            game.NoExceptions();
+        }
+    }
+
+    [Fact]
+    public void BackKeyOnGameOverAfterPauseAndResumeSkipsThePauseMenu()
+    {
+        using (var game = new Game())
+        {
+            game.Do("click UI/MainMenu/endless_button", "wait 1", "click UI/FighterSelector/Fight_Button", "wait 1");
+            game.Do("down UI/PlayScreen/pause_zaltaNoRaycaster", "wait 1", "click UI/PauseMenu/resume_button", "wait 4");
+            game.Do("hit enemy head 8", "wait 8", "key Escape", "wait 1");
+            Assert.DoesNotContain("PauseMenu", game.Screen());
+            game.NoExceptions();
+        }
+    }
 }

@@ -99,6 +99,13 @@ namespace ZALTANO {
         }
 
         public override void Hide(bool animate = true) {
+            // An overlay closing (the pause menu on resume) hands back to the panel still shown
+            // under it, so that one, not the overlay, is what the next panel goes back to.
+            int last = history.Count - 1;
+            if (current == this && last >= 0 && !history[last].hidden) {
+                current = history[last];
+                history.RemoveAt(last);
+            }
             if (onPanelWillBeHidden != null) {
                 onPanelWillBeHidden();
             }

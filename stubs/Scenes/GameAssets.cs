@@ -29,27 +29,25 @@ public static partial class GameScenes
 
     static void BuildAssets()
     {
-        playerProfile = Profile("PlayerBehaviour", 0, 0f, EnemyBehaviour.Mood.Normal, 0.5f, 0.5f, 10f, 5f, 1.6f, 0.3f, 1.5f);
+        playerProfile = Profile("PlayerBehaviour", 0, 0f, EnemyBehaviour.Mood.Normal, 0.5f, 0.5f, 10f, 5f, 1.6f, 0.3f);
         enemyProfiles = new List<EnemyBehaviour> {
-            Profile("Enemy_0_Rookie", 0, 0f, EnemyBehaviour.Mood.Passive, 0.8f, 0.9f, 6f, 3f, 1.2f, 0.5f, 2.5f),
-            Profile("Enemy_1_Fighter", 1, 0.5f, EnemyBehaviour.Mood.Normal, 0.6f, 0.7f, 8f, 4f, 1.4f, 0.4f, 2f),
-            Profile("Enemy_2_Veteran", 2, 1f, EnemyBehaviour.Mood.Agressive, 0.5f, 0.5f, 10f, 5f, 1.6f, 0.3f, 1.5f),
-            Profile("Enemy_3_Champion", 3, 1.5f, EnemyBehaviour.Mood.Agressive, 0.4f, 0.35f, 13f, 7f, 1.8f, 0.2f, 1f),
+            Profile("Enemy_0_Rookie", 0, 0f, EnemyBehaviour.Mood.Passive, 0.8f, 0.9f, 6f, 3f, 1.2f, 0.5f),
+            Profile("Enemy_1_Fighter", 1, 0.5f, EnemyBehaviour.Mood.Normal, 0.6f, 0.7f, 8f, 4f, 1.4f, 0.4f),
+            Profile("Enemy_2_Veteran", 2, 1f, EnemyBehaviour.Mood.Agressive, 0.5f, 0.5f, 10f, 5f, 1.6f, 0.3f),
+            Profile("Enemy_3_Champion", 3, 1.5f, EnemyBehaviour.Mood.Agressive, 0.4f, 0.35f, 13f, 7f, 1.8f, 0.2f),
         };
-        for (int i = 0; i < enemyProfiles.Count; i++)
-            Resources.Register("Behaviours/" + enemyProfiles[i].name, enemyProfiles[i]);
 
         chainPrefab = Chain();
         for (int i = 0; i < 12; i++)
         {
             string id = i.ToString("00");
-            Resources.Register("Fighters/fighter_" + id, FighterPrefab("fighter_" + id + "_" + FighterNames[i], i));
+            Resources.Register("Fighters/fighter_" + id, FighterPrefab("fighter_" + id + "_" + FighterNames[i]));
             Resources.Register("Weapons/flail_" + id, FlailPrefab("flail_" + id + "_" + FlailNames[i]));
         }
     }
 
     static EnemyBehaviour Profile(string name, int difficulty, float level, EnemyBehaviour.Mood mood, float attackTime,
-        float prepareTime, float hitSpeed, float prepareSpeed, float defence, float variation, float moodRate)
+        float prepareTime, float hitSpeed, float prepareSpeed, float defence, float variation)
     {
         var b = ScriptableObject.CreateInstance<EnemyBehaviour>();
         b.name = name;
@@ -62,12 +60,11 @@ public static partial class GameScenes
         b.prepareSpeed = prepareSpeed;
         b.defenceDistance = defence;
         b.attackDistanceVaritation = variation;
-        b.moodChangeRate = moodRate;
         return b;
     }
 
     /// <summary>A ragdoll: flat parts (Rigidbody2D, collider, hinge to its parent part) and an "avatar" twin under an Animator.</summary>
-    static GameObject FighterPrefab(string name, int index)
+    static GameObject FighterPrefab(string name)
     {
         var root = Child(null, name, typeof(Flipper));
         var parts = new Dictionary<string, Transform>();
@@ -115,25 +112,23 @@ public static partial class GameScenes
         var f = root.AddComponent<Fighter>();
         f.icon = Art(name + "_icon", 256, 256);
         f.faceIcon = Art(name + "_face", 128, 128);
-        f.male = index % 4 != 3;
-        f.moveSpeed = 1f;
         f.enemyBehaviour = enemyProfiles[0];
-        f.playerBehaviour = new PlayerBehaviour();
-        f.isTough = index >= 8;
         return root;
     }
 
-    /// <summary>Hinges a part to its parent at the part's local point anchor, with limits of +-limit degrees.</summary>
-    static HingeJoint2D Hinge(GameObject go, GameObject parent, Vector2 anchor, float limit)
+    /// <summary>Hinges a part to its parent at the part's local point anchor, with limits of +-limit degrees (none if 0).</summary>
+    static void Hinge(GameObject go, GameObject parent, Vector2 anchor, float limit)
     {
         var hinge = go.AddComponent<HingeJoint2D>();
         hinge.connectedBody = parent.GetComponent<Rigidbody2D>();
         hinge.autoConfigureConnectedAnchor = false;
         hinge.anchor = anchor;
         hinge.connectedAnchor = parent.transform.InverseTransformPoint(go.transform.TransformPoint(anchor));
-        hinge.useLimits = true;
-        hinge.limits = new JointAngleLimits2D { min = -limit, max = limit };
-        return hinge;
+        if (limit > 0)
+        {
+            hinge.useLimits = true;
+            hinge.limits = new JointAngleLimits2D { min = -limit, max = limit };
+        }
     }
 
     /// <summary>The chain hung from a fighter's hand: handle (hinged to the hand at run time), link, last, weaponPos.</summary>
@@ -147,14 +142,10 @@ public static partial class GameScenes
             var go = Child(root.transform, links[i], new Vector3(0, -0.2f * i, 0), typeof(SpriteRenderer), typeof(Rigidbody2D));
             go.GetComponent<SpriteRenderer>().sprite = Art("chain_link", 10, 20);
             go.GetComponent<Rigidbody2D>().mass = 0.2f;
-            var hinge = go.AddComponent<HingeJoint2D>();
             if (previous != null)
-            {
-                hinge.connectedBody = previous.GetComponent<Rigidbody2D>();
-                hinge.autoConfigureConnectedAnchor = false;
-                hinge.anchor = new Vector2(0, 0.1f);
-                hinge.connectedAnchor = new Vector2(0, -0.1f);
-            }
+                Hinge(go, previous, new Vector2(0, 0.1f), 0);
+            else
+                go.AddComponent<HingeJoint2D>();
             go.AddComponent<Flippable>();
             go.AddComponent<PositionSaver>();
             previous = go;
@@ -167,12 +158,7 @@ public static partial class GameScenes
     static GameObject FlailPrefab(string name)
     {
         var go = Child(null, name, typeof(Rigidbody2D), typeof(CircleCollider2D), typeof(HingeJoint2D));
-        go.GetComponent<Rigidbody2D>().mass = 1f;
         go.GetComponent<CircleCollider2D>().radius = 0.25f;
-        var hinge = go.GetComponent<HingeJoint2D>();
-        hinge.autoConfigureConnectedAnchor = false;
-        hinge.anchor = new Vector2(0, 0.2f);
-        hinge.connectedAnchor = Vector2.zero;
         Sprite icon = Art(name, 64, 96);
         SpriteObj(go.transform, "sprite", icon);
         Child(go.transform, "trail", typeof(TrailRenderer));

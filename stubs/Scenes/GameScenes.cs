@@ -11,11 +11,10 @@ public static partial class GameScenes
     /// <summary>Layer table, player settings, Resources prefabs and the build list [0 Splash, 1 Game].</summary>
     public static void Install()
     {
+        // Weapon counts hits on layers 0, 13 and 14 (Default, Ground, Walls) as ground hits.
         string[] layers = new string[32];
-        string[] named = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI", "", "",
-            "Player", "PlayerHead", "Enemy", "EnemyHead", "PlayerMelee", "Ground", "Walls", "EnemyMelee", "GroundOnly" };
-        for (int i = 0; i < layers.Length; i++)
-            layers[i] = i < named.Length ? named[i] : "";
+        new[] { "Default", "TransparentFX", "Ignore Raycast", null, "Water", "UI", null, null,
+            "Player", "PlayerHead", "Enemy", "EnemyHead", "PlayerMelee", "Ground", "Walls", "EnemyMelee", "GroundOnly" }.CopyTo(layers, 0);
         PlayerLoop.layerNames = layers;
 
         Application.bundleIdentifier = BundleId;
@@ -28,7 +27,7 @@ public static partial class GameScenes
 
     static void BuildSplash()
     {
-        MakeCamera(0);
+        MakeCamera();
         var splash = Child(null, "Splash", typeof(Loading));
         splash.GetComponent<Loading>().splashScreen = SpriteObj(splash.transform, "splash_sprite", Art("splash", 1280, 720));
         Child(null, "SmartLoc", typeof(SmartLoc));
@@ -60,14 +59,14 @@ public static partial class GameScenes
         return go;
     }
 
-    static Camera MakeCamera(float orthographicSize)
+    static GameObject MakeCamera()
     {
         var go = Child(null, "Main Camera", new Vector3(0, 0, -10), typeof(Camera));
         go.tag = "MainCamera";
         var cam = go.GetComponent<Camera>();
         cam.orthographic = true;
-        cam.orthographicSize = orthographicSize > 0 ? orthographicSize : 5;
-        return cam;
+        cam.orthographicSize = 5;
+        return go;
     }
 
     static SpriteRenderer SpriteObj(Transform parent, string name, Sprite sprite)
@@ -91,18 +90,9 @@ public static partial class GameScenes
         return AudioClip.Create(name, (int)(44100 * seconds), 1, 44100, false);
     }
 
-    /// <summary>Sets a serialized field (private [SerializeField] ones included), as the inspector would.</summary>
-    static void Set(object target, string field, object value)
+    /// <summary>Sets a private [SerializeField] field, as the inspector would.</summary>
+    static void SetPrivate(object target, string field, object value)
     {
-        for (Type t = target.GetType(); t != null; t = t.BaseType)
-        {
-            FieldInfo f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-            if (f != null)
-            {
-                f.SetValue(target, value);
-                return;
-            }
-        }
-        throw new MissingFieldException(target.GetType().Name, field);
+        target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
     }
 }

@@ -109,7 +109,6 @@ public static partial class GameScenes
         p.firstOppPos = new Vector2(0.26f, 0.05f);
         p.secondOppPos = new Vector2(0.36f, 0.05f);
         p.thirdOppPos = new Vector2(0.46f, 0.05f);
-        p.lastOppPos = new Vector2(0.56f, 0.05f);
         RectTransform opponents = Rect(t, "opponents_rectTransform", 0, 0, 1280, 720);
         Slot(opponents, "nextOpponent_image", 220);
         foreach (string slot in new[] { "secretOppenent_image", "secondOpponent_image", "thirdOpponent_image", "lastOpponent_image" })

@@ -5,9 +5,7 @@ public static partial class GameScenes
 {
     static void BuildGame()
     {
-        var cameraMovement = MakeCamera(5).gameObject.AddComponent<CameraMovement>();
-        cameraMovement.minX = -2f;
-        cameraMovement.maxX = 2f;
+        MakeCamera().AddComponent<CameraMovement>();
 
         var gm = Child(null, "GameManager", typeof(Purchaser), typeof(ParticleManager), typeof(SoundManager));
         var particles = gm.GetComponent<ParticleManager>();
@@ -30,7 +28,7 @@ public static partial class GameScenes
     static ParticleManager.Effect Effect(Transform parent, string name)
     {
         var effect = new ParticleManager.Effect();
-        Set(effect, "particleSystem", Child(parent, name, typeof(ParticleSystem)).GetComponent<ParticleSystem>());
+        SetPrivate(effect, "particleSystem", Child(parent, name, typeof(ParticleSystem)).GetComponent<ParticleSystem>());
         return effect;
     }
 

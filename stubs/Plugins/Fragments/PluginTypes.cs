@@ -16,8 +16,8 @@ namespace GooglePlayGames.BasicApi
     public interface IPlayGamesClient { }
     public class PlayGamesClientConfiguration { }
     public class PlayerStats { }
-    public enum CommonStatusCodes { Success = 0, Error = 13 }
-    public enum ResponseStatus { Success = 1, InternalError = -2 }
+    public enum CommonStatusCodes { }
+    public enum ResponseStatus { }
     internal class DummyClient : IPlayGamesClient { }
 }
 

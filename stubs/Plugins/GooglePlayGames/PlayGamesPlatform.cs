@@ -2,7 +2,6 @@
 // the best score reported to each leaderboard.
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using UnityEngine;
 using UnityEngine.SocialPlatforms;
 
@@ -10,25 +9,19 @@ namespace GooglePlayGames
 {
     public class PlayGamesPlatform : ISocialPlatform
     {
-        private static PlayGamesPlatform instance;
         // The service's boards outlive any one run of the game.
         private static readonly Dictionary<string, long> best = new Dictionary<string, long>();
         private readonly LocalUser user = new LocalUser();
 
         public static bool DebugLogEnabled { get; set; }
 
-        public static PlayGamesPlatform Instance {
-            get { return instance ?? (instance = new PlayGamesPlatform()); }
-        }
-
         // Makes the platform Social.Active; a platform already active stays (and stays signed in).
         public static PlayGamesPlatform Activate()
         {
-            if (instance == null || Social.Active != instance) {
-                instance = new PlayGamesPlatform();
-                Social.Active = instance;
-            }
-            return instance;
+            PlayGamesPlatform active = Social.Active as PlayGamesPlatform;
+            if (active == null)
+                Social.Active = active = new PlayGamesPlatform();
+            return active;
         }
 
         public ILocalUser localUser {
@@ -50,21 +43,13 @@ namespace GooglePlayGames
                 callback(ok);
         }
 
-        public void ShowLeaderboardUI()
-        {
-            if (user.authenticated)
-                Debug.Log("[social] leaderboards: " + (best.Count == 0 ? "no scores" : string.Join(", ", best.Select(kv => kv.Key + " best " + kv.Value))));
-            else
-                Debug.Log("[social] leaderboards not shown: not signed in");
-        }
-
         public void ShowLeaderboardUI(string leaderboardId)
         {
             long kept;
             if (!user.authenticated)
                 Debug.Log("[social] leaderboard " + leaderboardId + " not shown: not signed in");
             else
-                Debug.Log("[social] leaderboard " + leaderboardId + (best.TryGetValue(leaderboardId ?? "", out kept) ? ", best " + kept : ", no score yet"));
+                Debug.Log("[social] leaderboard " + leaderboardId + (best.TryGetValue(leaderboardId, out kept) ? ", best " + kept : ", no score yet"));
         }
 
         private class LocalUser : ILocalUser

@@ -148,7 +148,7 @@ namespace Heyzap
     {
         // Whether a banner is on screen, and where ("top" or "bottom").
         public static bool showing { get; private set; }
-        public static string position { get; private set; }
+        private static string position;
 
         internal static void Reset()
         {

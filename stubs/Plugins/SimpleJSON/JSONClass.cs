@@ -18,53 +18,10 @@ namespace SimpleJSON
             set { Add(aKey, value); }
         }
 
-        public override JSONNode this[int aIndex] {
-            get { return aIndex >= 0 && aIndex < m_Dict.Count ? m_Dict.ElementAt(aIndex).Value : new JSONLazyCreator(this); }
-            set {
-                if (aIndex >= 0 && aIndex < m_Dict.Count)
-                    m_Dict[m_Dict.ElementAt(aIndex).Key] = value;
-                else
-                    Add("", value);
-            }
-        }
-
-        public override int Count {
-            get { return m_Dict.Count; }
-        }
-
         // An empty key gets a fresh unique one.
         public override void Add(string aKey, JSONNode aItem)
         {
             m_Dict[string.IsNullOrEmpty(aKey) ? Guid.NewGuid().ToString() : aKey] = aItem;
-        }
-
-        public override JSONNode Remove(string aKey)
-        {
-            JSONNode node;
-            if (aKey == null || !m_Dict.TryGetValue(aKey, out node))
-                return null;
-            m_Dict.Remove(aKey);
-            return node;
-        }
-
-        public override JSONNode Remove(int aIndex)
-        {
-            return aIndex >= 0 && aIndex < m_Dict.Count ? Remove(m_Dict.ElementAt(aIndex).Key) : null;
-        }
-
-        public override JSONNode Remove(JSONNode aNode)
-        {
-            foreach (KeyValuePair<string, JSONNode> kv in m_Dict) {
-                if (ReferenceEquals(kv.Value, aNode)) {
-                    m_Dict.Remove(kv.Key);
-                    break;
-                }
-            }
-            return aNode;
-        }
-
-        public override IEnumerable<JSONNode> Childs {
-            get { return m_Dict.Values.ToList(); }
         }
 
         public override string ToString()
@@ -107,7 +64,6 @@ namespace SimpleJSON
 
         public override string Value {
             get { return m_Data; }
-            set { m_Data = value ?? ""; m_Raw = false; }
         }
 
         public override string ToString()

@@ -19,12 +19,11 @@ namespace SimpleJSON
     {
         public virtual JSONNode this[int aIndex] { get { return new JSONLazyCreator(this); } set { } }
         public virtual JSONNode this[string aKey] { get { return new JSONLazyCreator(this, aKey); } set { } }
-        public virtual string Value { get { return ""; } set { } }
+        public virtual string Value { get { return ""; } }
         public virtual int Count { get { return 0; } }
 
         public virtual void Add(string aKey, JSONNode aItem) { }
         public void Add(JSONNode aItem) { Add("", aItem); }
-        public virtual JSONNode Remove(string aKey) { return null; }
         public virtual JSONNode Remove(int aIndex) { return null; }
         public virtual JSONNode Remove(JSONNode aNode) { return aNode; }
         public virtual IEnumerable<JSONNode> Childs { get { yield break; } }
@@ -186,7 +185,7 @@ namespace SimpleJSON
     }
 
     // What a missing key or index (and a JSON null) reads as: equals null, its Value is "", AsBool is false.
-    // Writing into it adds the value to the node it was read from.
+    // Writing a key into it adds an object holding that key to the node it was read from.
     public class JSONLazyCreator : JSONNode
     {
         private JSONNode m_Node;
@@ -214,13 +213,7 @@ namespace SimpleJSON
             m_Node = null;
         }
 
-        public override JSONNode this[int aIndex] {
-            get { return new JSONLazyCreator(this); }
-            set { JSONArray a = new JSONArray(); a.Add(value); Set(a); }
-        }
-
         public override JSONNode this[string aKey] {
-            get { return new JSONLazyCreator(this, aKey); }
             set { JSONClass c = new JSONClass(); c.Add(aKey, value); Set(c); }
         }
 
@@ -229,11 +222,6 @@ namespace SimpleJSON
             JSONClass c = new JSONClass();
             c.Add(aKey, aItem);
             Set(c);
-        }
-
-        public override string Value {
-            get { return ""; }
-            set { Set(new JSONData(value)); }
         }
 
         public override string ToString()

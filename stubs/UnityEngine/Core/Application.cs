@@ -96,13 +96,12 @@ namespace UnityEngine.SceneManagement
     public struct Scene
     {
         public int buildIndex { get; internal set; }
-        public string name { get; internal set; }
     }
 
+    // The load happens at the end of the frame.
     public static class SceneManager
     {
         public static void LoadScene(int sceneBuildIndex) { PlayerLoop.RequestScene(sceneBuildIndex); }
-        public static void LoadScene(string sceneName) { PlayerLoop.RequestScene(PlayerLoop.SceneIndex(sceneName)); }
-        public static Scene GetActiveScene() { return new Scene { buildIndex = PlayerLoop.activeScene, name = PlayerLoop.SceneName(PlayerLoop.activeScene) }; }
+        public static Scene GetActiveScene() { return new Scene { buildIndex = PlayerLoop.activeScene }; }
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for what UnityEngine.Object.Instantiate does: a serialized deep copy of an object or a GameObject hierarchy.
+// Stand-in for what UnityEngine.Object.Instantiate does: a serialized deep copy of a GameObject hierarchy.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -9,7 +9,7 @@ namespace UnityEngine
 {
     // Copy rules:
     // - Game scripts (types outside the UnityEngine namespaces): the fields Unity serializes are copied: public or
-    //   [SerializeField], not static/const/readonly, not [NonSerialized], not compiler-made (auto property backing
+    //   [SerializeField], not readonly, not [NonSerialized], not compiler-made (auto property backing
     //   fields, events), of a serializable type. [Serializable] plain classes, arrays and List<T> are copied by value;
     //   a null one is created, as Unity's serializer does. Other fields keep what the constructor gave them.
     // - Engine types (namespaces UnityEngine*): they keep their state in private fields, so ALL instance fields are
@@ -21,38 +21,24 @@ namespace UnityEngine
     {
         const BindingFlags Fields = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 
-        internal static Object Clone(Object original, Vector3? position, Quaternion? rotation, Transform parent)
+        internal static Object Clone(Object original, Vector3? position, Quaternion? rotation)
         {
             if (original == null) throw new ArgumentException("The Object you want to instantiate is null.");
             var map = new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance);
-            GameObject root = null;
-            Object result;
+            GameObject src = original as GameObject ?? ((Component)original).gameObject, root;
             PlayerLoop.suspend++;
             try
             {
-                GameObject src = original as GameObject ?? (original as Component)?.gameObject;
-                if (src != null)
-                {
-                    root = CreateTree(src, map, null);
-                    foreach (var pair in map)
-                        if (pair.Key is Component c && !(c is Transform)) CopyFields(c, pair.Value, map);
-                    root.name = src.name + "(Clone)";
-                    root.transform.position = position ?? src.transform.position;
-                    root.transform.rotation = rotation ?? src.transform.rotation;
-                    result = map[original];
-                }
-                else
-                {
-                    result = (Object)New(original.GetType());
-                    map[original] = result;
-                    CopyFields(original, result, map);
-                    result.name = original.name + "(Clone)";
-                }
+                root = CreateTree(src, map, null);
+                foreach (var pair in map)
+                    if (pair.Key is Component c && !(c is Transform)) CopyFields(c, pair.Value, map);
+                root.name = src.name + "(Clone)";
+                root.transform.position = position ?? src.transform.position;
+                root.transform.rotation = rotation ?? src.transform.rotation;
             }
             finally { PlayerLoop.suspend--; }
-            if (root != null) PlayerLoop.Refresh(root, true);
-            else if (result is ScriptableObject so && !so.isAsset) { PlayerLoop.CallScript(so, "Awake"); PlayerLoop.CallScript(so, "OnEnable"); }
-            return result;
+            PlayerLoop.Refresh(root, true);   // an active copy wakes at once
+            return map[original];
         }
 
         static GameObject CreateTree(GameObject src, Dictionary<Object, Object> map, Transform parent)
@@ -88,11 +74,12 @@ namespace UnityEngine
                 ? Activator.CreateInstance(t, true) : RuntimeHelpers.GetUninitializedObject(t);
         }
 
-        [ThreadStatic] static int depth;
+        static int depth;
 
+        // For instance fields of a game script or [Serializable] class.
         internal static bool Serialized(FieldInfo f)
         {
-            return !f.IsStatic && !f.IsDefined(typeof(NonSerializedAttribute), false) && !f.IsLiteral && !f.IsInitOnly && (f.IsPublic || f.IsDefined(typeof(SerializeField), false))
+            return !f.IsDefined(typeof(NonSerializedAttribute), false) && !f.IsInitOnly && (f.IsPublic || f.IsDefined(typeof(SerializeField), false))
                 && !f.IsDefined(typeof(CompilerGeneratedAttribute), false) && Serializable(f.FieldType);
         }
 
@@ -107,13 +94,13 @@ namespace UnityEngine
 
         static void CopyFields(object src, object dst, Dictionary<Object, Object> map)
         {
-            for (Type t = src.GetType(); t != null && t != typeof(object) && t != typeof(Object) && t != typeof(Component)
-                 && t != typeof(Behaviour) && t != typeof(MonoBehaviour) && t != typeof(ScriptableObject); t = t.BaseType)
+            // Not the fields of Component/Behaviour/MonoBehaviour: the tree copy set those.
+            for (Type t = src.GetType(); t != typeof(object) && t != typeof(Component) && t != typeof(Behaviour) && t != typeof(MonoBehaviour); t = t.BaseType)
             {
                 bool engine = IsEngine(t);
                 foreach (FieldInfo f in t.GetFields(Fields))
                 {
-                    if (f.IsDefined(typeof(NonSerializedAttribute), false) || f.IsLiteral || !engine && !Serialized(f)) continue;
+                    if (f.IsDefined(typeof(NonSerializedAttribute), false) || !engine && !Serialized(f)) continue;
                     f.SetValue(dst, CopyValue(f.GetValue(src), f.FieldType, map, engine));
                 }
             }

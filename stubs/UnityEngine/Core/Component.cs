@@ -1,6 +1,7 @@
 // Stand-in for UnityEngine.Component, Behaviour, MonoBehaviour, ScriptableObject and the coroutine yield types.
 using System;
 using System.Collections;
+using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -14,20 +15,13 @@ namespace UnityEngine
         internal override bool IsActive { get { return gameObject.activeInHierarchy; } }
 
         public bool CompareTag(string tag) { return gameObject.CompareTag(tag); }
-        public Component GetComponent(Type type) { return gameObject.GetComponent(type); }
         public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
         public T[] GetComponents<T>() { return gameObject.GetComponents<T>(); }
         public T GetComponentInChildren<T>(bool includeInactive = false) { return gameObject.GetComponentInChildren<T>(includeInactive); }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return gameObject.GetComponentsInChildren<T>(includeInactive); }
-        public Component GetComponentInParent(Type type) { return gameObject.GetComponentInParent(type); }
         public T GetComponentInParent<T>() { return gameObject.GetComponentInParent<T>(); }
 
-        public void SendMessage(string methodName) { gameObject.SendMessage(methodName); }
-        public void SendMessage(string methodName, SendMessageOptions options) { gameObject.SendMessage(methodName, options); }
-        public void SendMessage(string methodName, object value, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            gameObject.SendMessage(methodName, value, options);
-        }
+        public void SendMessage(string methodName, SendMessageOptions options) { gameObject.SendMessage(methodName, null, options); }
     }
 
     public class Behaviour : Component
@@ -71,36 +65,20 @@ namespace UnityEngine
 
     public class ScriptableObject : Object
     {
-        public static ScriptableObject CreateInstance(Type type)
-        {
-            var so = (ScriptableObject)Activator.CreateInstance(type, true);
-            if (!so.isAsset) PlayerLoop.CallScript(so, "Awake");
-            if (!so.isAsset) PlayerLoop.CallScript(so, "OnEnable");
-            return so;
-        }
-        public static T CreateInstance<T>() where T : ScriptableObject { return (T)CreateInstance(typeof(T)); }
+        public static T CreateInstance<T>() where T : ScriptableObject { return (T)Activator.CreateInstance(typeof(T), true); }
     }
 
-    public class YieldInstruction { }
-
-    public sealed class Coroutine : YieldInstruction
+    public sealed class Coroutine
     {
         internal MonoBehaviour owner;
-        internal readonly System.Collections.Generic.Stack<IEnumerator> stack = new System.Collections.Generic.Stack<IEnumerator>();
+        internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();   // the routine, and what it yielded that runs inside it
         internal object wait;          // what the routine waits on
-        internal double until;         // WaitForSeconds: scaled time to resume at
         internal int waitFrame;        // frame the wait began
         internal bool waitSetAtEnd;    // the wait began during the end-of-frame phase
         internal bool done;
     }
 
-    public sealed class WaitForSeconds : YieldInstruction
-    {
-        internal readonly float seconds;
-        public WaitForSeconds(float seconds) { this.seconds = seconds; }
-    }
-
-    public sealed class WaitForEndOfFrame : YieldInstruction { }
+    public sealed class WaitForEndOfFrame { }
 
     public abstract class CustomYieldInstruction : IEnumerator
     {
@@ -113,7 +91,7 @@ namespace UnityEngine
     public class WaitForSecondsRealtime : CustomYieldInstruction
     {
         readonly float waitUntil;
-        public WaitForSecondsRealtime(float time) { waitUntil = Time.realtimeSinceStartup + time; }
-        public override bool keepWaiting { get { return Time.realtimeSinceStartup < waitUntil; } }
+        public WaitForSecondsRealtime(float time) { waitUntil = Time.unscaledTime + time; }
+        public override bool keepWaiting { get { return Time.unscaledTime < waitUntil; } }
     }
 }

@@ -15,8 +15,6 @@ namespace UnityEngine
 
         public Transform transform { get; internal set; }
 
-        public GameObject() : this("New Game Object") { }
-
         public GameObject(string name, params Type[] components)
         {
             this.name = name;
@@ -73,8 +71,7 @@ namespace UnityEngine
         public Component AddComponent(Type type)
         {
             foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
-                foreach (Type req in new[] { r.m_Type0, r.m_Type1, r.m_Type2 })
-                    if (req != null && GetComponent(req) == null) AddComponent(req);
+                if (GetComponent(r.required) == null) AddComponent(r.required);
             if (typeof(Transform).IsAssignableFrom(type))
                 return type.IsInstanceOfType(transform) ? transform : transform.ReplaceWith(type);
             var c = (Component)Activator.CreateInstance(type, true);
@@ -131,44 +128,27 @@ namespace UnityEngine
         }
         public T GetComponentInParent<T>() { return (T)(object)GetComponentInParent(typeof(T)); }
 
-        public static GameObject Find(string name)
+        // Active objects only: the first by name / by tag.
+        public static GameObject Find(string name) { return Find(go => go.name == name); }
+        public static GameObject FindGameObjectWithTag(string tag) { return Find(go => go._tag == tag); }
+
+        static GameObject Find(Predicate<GameObject> match)
         {
-            string[] parts = name.TrimStart('/').Split(new[] { '/' }, 2);
             foreach (Object o in PlayerLoop.objects)
+                if (o is GameObject go && !go.destroyed && !go.isAsset && go.activeInHierarchy && match(go)) return go;
+            return null;
+        }
+
+        // Every script on the object that has the method gets the call (disabled ones too); none on an inactive object.
+        public void SendMessage(string methodName, object value, SendMessageOptions options)
+        {
+            if (!activeInHierarchy) return;
+            foreach (Component c in components.ToArray())
             {
-                if (!(o is GameObject go) || go.destroyed || go.isAsset || !go.activeInHierarchy) continue;
-                if (parts.Length == 1 ? go.name == name : go.transform.parent == null && go.name == parts[0])
-                {
-                    Transform t = parts.Length == 1 ? go.transform : go.transform.Find(parts[1]);
-                    if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
-                }
+                if (!(c is MonoBehaviour mb) || c.destroyed) continue;
+                MethodInfo m = PlayerLoop.FindMethod(c.GetType(), methodName, value == null ? null : value.GetType());
+                if (m != null) PlayerLoop.Call(mb, m, m.GetParameters().Length == 1 ? new[] { value } : null);
             }
-            return null;
-        }
-
-        public static GameObject FindGameObjectWithTag(string tag)
-        {
-            foreach (Object o in PlayerLoop.objects)
-                if (o is GameObject go && !go.destroyed && !go.isAsset && go.activeInHierarchy && go._tag == tag) return go;
-            return null;
-        }
-
-        public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-        public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
-        public void SendMessage(string methodName, object value, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            bool received = false;
-            if (activeInHierarchy)
-                foreach (Component c in components.ToArray())
-                {
-                    if (!(c is MonoBehaviour mb) || c.destroyed) continue;
-                    MethodInfo m = PlayerLoop.FindMethod(c.GetType(), methodName, value == null ? null : value.GetType());
-                    if (m == null) continue;
-                    received = true;
-                    PlayerLoop.Call(mb, m, m.GetParameters().Length == 1 ? new[] { value } : null);
-                }
-            if (!received && options == SendMessageOptions.RequireReceiver)
-                Debug.LogError("SendMessage " + methodName + " has no receiver!");
         }
     }
 }

@@ -4,25 +4,22 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum KeyCode { None = 0, Escape = 27 }
+    public enum KeyCode { Escape = 27 }
     public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
 
     public struct Touch
     {
-        public int fingerId { get; set; }
         public Vector2 position { get; set; }
         public TouchPhase phase { get; set; }
     }
 
     public static class Input
     {
-        internal static readonly HashSet<KeyCode> held = new HashSet<KeyCode>(), down = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
-        internal static readonly HashSet<KeyCode> nextDown = new HashSet<KeyCode>(), nextUp = new HashSet<KeyCode>();
-        internal static readonly List<Touch> touchList = new List<Touch>(), nextTouches = new List<Touch>();
+        // What the host set for the next frame, and what this frame sees.
+        internal static readonly HashSet<KeyCode> nextDown = new HashSet<KeyCode>(), down = new HashSet<KeyCode>();
+        internal static readonly List<Touch> nextTouches = new List<Touch>(), touchList = new List<Touch>();
 
-        public static bool GetKey(KeyCode key) { return held.Contains(key) || down.Contains(key); }
         public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
-        public static bool GetKeyUp(KeyCode key) { return up.Contains(key); }
 
         // No mouse on a phone; the buttons stay up.
         public static Vector3 mousePosition { get { return Vector3.zero; } }
@@ -42,21 +39,15 @@ namespace UnityEngine
 
         internal static void BeginFrame()
         {
-            down.Clear(); up.Clear();
-            down.UnionWith(nextDown); up.UnionWith(nextUp);
-            nextDown.Clear(); nextUp.Clear();
+            down.Clear(); down.UnionWith(nextDown); nextDown.Clear();
             touchList.Clear(); touchList.AddRange(nextTouches); nextTouches.Clear();
         }
 
-        internal static void Reset() { held.Clear(); down.Clear(); up.Clear(); nextDown.Clear(); nextUp.Clear(); touchList.Clear(); nextTouches.Clear(); }
+        internal static void Reset() { down.Clear(); nextDown.Clear(); touchList.Clear(); nextTouches.Clear(); }
     }
 
     public struct LayerMask
     {
-        public int value { get; set; }
-        public static implicit operator int(LayerMask mask) { return mask.value; }
-        public static implicit operator LayerMask(int value) { return new LayerMask { value = value }; }
-
         public static int NameToLayer(string layerName)
         {
             if (string.IsNullOrEmpty(layerName)) return -1;

@@ -19,7 +19,6 @@ namespace UnityEngine
         }
 
         public virtual string name { get { return _name; } set { _name = value; } }
-        public int GetInstanceID() { return id; }
         public override string ToString() { return name + " (" + GetType().FullName + ")"; }
 
         static bool Dead(Object o) { return ReferenceEquals(o, null) || o.destroyed; }
@@ -37,24 +36,24 @@ namespace UnityEngine
         internal virtual bool IsAsset { get { return isAsset; } }
         internal virtual bool IsActive { get { return true; } }
 
-        public static Object Instantiate(Object original) { return Cloner.Clone(original, null, null, null); }
-        public static T Instantiate<T>(T original) where T : Object { return (T)Cloner.Clone(original, null, null, null); }
+        public static T Instantiate<T>(T original) where T : Object { return (T)Cloner.Clone(original, null, null); }
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
         {
-            return (T)Cloner.Clone(original, position, rotation, null);
+            return (T)Cloner.Clone(original, position, rotation);
         }
 
         public static void Destroy(Object obj)
         {
             if (Dead(obj)) return;
             if (obj.IsAsset) { Debug.LogError("Destroying assets is not permitted to avoid data loss."); return; }
+            if (obj is Transform) { Debug.LogError("Destroying the transform component is not allowed."); return; }
             PlayerLoop.QueueDestroy(obj);
         }
 
         public static void DontDestroyOnLoad(Object target)
         {
             GameObject go = target as GameObject ?? (target as Component)?.gameObject;
-            if (go) go.transform.root.gameObject.kept = true;
+            if (go) go.kept = true;   // counts for a root only, as in Unity
         }
 
         public static Object FindObjectOfType(Type type)
@@ -65,7 +64,6 @@ namespace UnityEngine
         }
         public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
 
-        public static Object[] FindObjectsOfType(Type type) { return Found<Object>(type, false); }
         public static T[] FindObjectsOfType<T>() where T : Object { return Found<T>(typeof(T), false); }
 
         internal static T[] Found<T>(Type type, bool all)
@@ -77,24 +75,22 @@ namespace UnityEngine
         }
     }
 
-    public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
+    public enum SendMessageOptions { DontRequireReceiver = 1 }
 
     [AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
-    [AttributeUsage(AttributeTargets.Field | AttributeTargets.Event | AttributeTargets.Property)] public sealed class HideInInspector : Attribute { }
+    [AttributeUsage(AttributeTargets.Field | AttributeTargets.Event)] public sealed class HideInInspector : Attribute { }
     [AttributeUsage(AttributeTargets.Class)] public sealed class ExecuteInEditMode : Attribute { }
 
     [AttributeUsage(AttributeTargets.Field)]
     public sealed class RangeAttribute : Attribute
     {
-        public readonly float min, max;
-        public RangeAttribute(float min, float max) { this.min = min; this.max = max; }
+        public RangeAttribute(float min, float max) { }
     }
 
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
     public sealed class RequireComponent : Attribute
     {
-        public Type m_Type0, m_Type1, m_Type2;
-        public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
-        public RequireComponent(Type requiredComponent, Type requiredComponent2) : this(requiredComponent) { m_Type1 = requiredComponent2; }
+        internal readonly Type required;
+        public RequireComponent(Type requiredComponent) { required = requiredComponent; }
     }
 }

@@ -11,7 +11,6 @@ namespace UnityEngine
         readonly string _text;
         public TextAsset(string text) { _text = text; }
         public string text { get { return _text; } }
-        public override string ToString() { return _text; }
     }
 
     public static class Resources
@@ -23,29 +22,25 @@ namespace UnityEngine
 
         public static void Register(string path, Object asset) { registered[path] = asset; }
 
-        public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
-        public static Object Load(string path, Type type)
+        // A registered asset, else a text file of that name (any extension) as a TextAsset.
+        public static T Load<T>(string path) where T : Object
         {
-            if (registered.TryGetValue(path, out Object o) && type.IsInstanceOfType(o)) return o;
+            if (registered.TryGetValue(path, out Object o) && o is T t) return t;
             string dir = Path.Combine(Root, Path.GetDirectoryName(path) ?? "");
-            if (Directory.Exists(dir))
+            if (typeof(T).IsAssignableFrom(typeof(TextAsset)) && Directory.Exists(dir))
                 foreach (string file in Directory.GetFiles(dir))
-                    if (string.Equals(Path.GetFileNameWithoutExtension(file), Path.GetFileName(path), StringComparison.OrdinalIgnoreCase)
-                        && type.IsAssignableFrom(typeof(TextAsset)))
-                        return Text(file);
+                    if (string.Equals(Path.GetFileNameWithoutExtension(file), Path.GetFileName(path), StringComparison.OrdinalIgnoreCase))
+                        return (T)(Object)Text(file);
             return null;
         }
 
+        // The registered assets under that folder.
         public static T[] LoadAll<T>(string path) where T : Object
         {
             var found = new List<T>();
             string prefix = path.TrimEnd('/');
             foreach (var e in registered)
-                if ((prefix == "" || e.Key.StartsWith(prefix + "/", StringComparison.OrdinalIgnoreCase)) && e.Value is T t && t) found.Add(t);
-            string dir = Path.Combine(Root, prefix);
-            if (typeof(T).IsAssignableFrom(typeof(TextAsset)) && Directory.Exists(dir))
-                foreach (string file in Directory.GetFiles(dir, "*", SearchOption.AllDirectories))
-                    found.Add((T)(Object)Text(file));
+                if ((prefix == "" || e.Key.StartsWith(prefix + "/", StringComparison.OrdinalIgnoreCase)) && e.Value is T t) found.Add(t);
             return found.ToArray();
         }
 
@@ -54,7 +49,7 @@ namespace UnityEngine
 
         static TextAsset Text(string file)
         {
-            if (texts.TryGetValue(file, out TextAsset t) && t) return t;
+            if (texts.TryGetValue(file, out TextAsset t)) return t;
             PlayerLoop.buildingAssets++;
             try { t = new TextAsset(File.ReadAllText(file)) { name = Path.GetFileNameWithoutExtension(file) }; }
             finally { PlayerLoop.buildingAssets--; }
@@ -72,7 +67,6 @@ namespace UnityEngine
 
         public WWW(string url)
         {
-            this.url = url;
             if (url.StartsWith("file://"))
             {
                 try { _text = File.ReadAllText(new Uri(url).LocalPath); }
@@ -93,8 +87,6 @@ namespace UnityEngine
             });
         }
 
-        public string url { get; private set; }
-        public bool isDone { get { return _isDone; } }
         public string error { get { return _isDone ? _error : null; } }
         public string text { get { return _isDone ? _text ?? "" : ""; } }
         public override bool keepWaiting { get { return !_isDone; } }

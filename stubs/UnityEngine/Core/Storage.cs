@@ -65,7 +65,9 @@ namespace UnityEngine
     {
         const BindingFlags Fields = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
 
-        public static string ToJson(object obj) { return ToJson(obj, false); }
+        // References to UnityEngine.Objects are left out (the game saves none).
+        static bool Json(FieldInfo f) { return Cloner.Serialized(f) && !typeof(Object).IsAssignableFrom(f.FieldType); }
+
         public static string ToJson(object obj, bool prettyPrint)
         {
             if (obj == null) return "";
@@ -79,18 +81,16 @@ namespace UnityEngine
         {
             w.WriteStartObject();
             foreach (FieldInfo f in obj.GetType().GetFields(Fields))
-                if (Cloner.Serialized(f)) { w.WritePropertyName(f.Name); WriteValue(w, f.GetValue(obj), f.FieldType); }
+                if (Json(f)) { w.WritePropertyName(f.Name); WriteValue(w, f.GetValue(obj), f.FieldType); }
             w.WriteEndObject();
         }
 
         static void WriteValue(Utf8JsonWriter w, object v, Type type)
         {
-            if (v is Object o) { w.WriteStartObject(); w.WriteNumber("instanceID", o.GetInstanceID()); w.WriteEndObject(); }
-            else if (v == null)
+            if (v == null)
             {
                 if (type == typeof(string)) w.WriteStringValue("");
                 else if (type.IsArray || Cloner.IsList(type)) { w.WriteStartArray(); w.WriteEndArray(); }
-                else if (typeof(Object).IsAssignableFrom(type)) { w.WriteStartObject(); w.WriteNumber("instanceID", 0); w.WriteEndObject(); }
                 else WriteObject(w, Cloner.New(type));
             }
             else if (v is string s) w.WriteStringValue(s);
@@ -108,24 +108,18 @@ namespace UnityEngine
             else WriteObject(w, v);
         }
 
-        public static T FromJson<T>(string json) { return (T)FromJson(json, typeof(T)); }
-        public static object FromJson(string json, Type type)
+        public static T FromJson<T>(string json)
         {
-            if (string.IsNullOrEmpty(json)) return null;
-            object obj = Cloner.New(type);
-            FromJsonOverwrite(json, obj);
-            return obj;
-        }
-
-        public static void FromJsonOverwrite(string json, object objectToOverwrite)
-        {
-            using (JsonDocument doc = JsonDocument.Parse(json)) Read(doc.RootElement, objectToOverwrite);
+            if (string.IsNullOrEmpty(json)) return default(T);
+            object obj = Cloner.New(typeof(T));
+            using (JsonDocument doc = JsonDocument.Parse(json)) Read(doc.RootElement, obj);
+            return (T)obj;
         }
 
         static void Read(JsonElement e, object obj)
         {
             foreach (FieldInfo f in obj.GetType().GetFields(Fields))
-                if (Cloner.Serialized(f) && !typeof(Object).IsAssignableFrom(f.FieldType) && e.TryGetProperty(f.Name, out JsonElement v))
+                if (Json(f) && e.TryGetProperty(f.Name, out JsonElement v))
                     f.SetValue(obj, Value(v, f.FieldType, f.GetValue(obj)));
         }
 

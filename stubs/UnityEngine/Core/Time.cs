@@ -15,8 +15,7 @@ namespace UnityEngine
         public static float unscaledDeltaTime { get { return frameTime; } }
         public static float time { get { return (float)(inFixedStep ? fixedTime : scaledTime); } }
         public static float unscaledTime { get { return (float)unscaled; } }
-        public static float realtimeSinceStartup { get { return (float)unscaled; } }
-        public static int frameCount { get; internal set; }
+        internal static int frameCount;
         public static float timeScale
         {
             get { return _timeScale; }
@@ -33,7 +32,7 @@ namespace UnityEngine
         }
     }
 
-    public enum LogType { Error, Assert, Warning, Log, Exception }
+    public enum LogType { Error, Warning, Log, Exception }
 
     public static class Debug
     {

@@ -14,6 +14,7 @@ namespace UnityEngine
     public static class PlayerLoop
     {
         public const float FrameTime = 1f / 60f;
+        const double FrameSeconds = 1.0 / 60;   // the same in double: the clocks add it up without drift
         public static string[] layerNames = DefaultLayers();
         // Every Debug line as written to the console (with its prefix), and its type.
         public static event Action<string, LogType> onLog;
@@ -23,7 +24,7 @@ namespace UnityEngine
         internal static readonly List<Object> objects = new List<Object>();   // every live object and asset, in creation order
         internal static int suspend, buildingAssets;   // >0: life cycle held back (scene building) / objects made are assets
         internal static int activeScene = -1;
-        static readonly Dictionary<int, (string name, Action build)> scenes = new Dictionary<int, (string, Action)>();
+        static readonly Dictionary<int, Action> scenes = new Dictionary<int, Action>();   // build index -> builder
         static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
         static readonly List<Object> destroyQueue = new List<Object>();
         static readonly List<Coroutine> coroutines = new List<Coroutine>();
@@ -31,7 +32,7 @@ namespace UnityEngine
         static readonly Dictionary<(Type, string, Type), MethodInfo> methods = new Dictionary<(Type, string, Type), MethodInfo>();
         static int pendingScene = -1;
         static double fixedAccumulator;
-        static bool endPhase;
+        static bool endPhase;   // the end-of-frame coroutines are running
         static bool? _net;
 
         public static bool networkReachable
@@ -63,7 +64,8 @@ namespace UnityEngine
             Social.Active = null;
         }
 
-        public static void RegisterScene(int buildIndex, string name, Action build) { scenes[buildIndex] = (name, build); }
+        // Scenes are loaded by build index only; the name just labels the call.
+        public static void RegisterScene(int buildIndex, string name, Action build) { scenes[buildIndex] = build; }
 
         public static void BuildAssets(Action build)
         {
@@ -75,12 +77,10 @@ namespace UnityEngine
         public static void Boot(int scene = 0) { LoadSceneNow(scene); }
 
         internal static void RequestScene(int index) { pendingScene = index; }
-        internal static int SceneIndex(string name) { foreach (var s in scenes) if (s.Value.name == name) return s.Key; return -1; }
-        internal static string SceneName(int index) { return scenes.TryGetValue(index, out var s) ? s.name : ""; }
 
         static void LoadSceneNow(int index)
         {
-            if (!scenes.TryGetValue(index, out var scene))
+            if (!scenes.TryGetValue(index, out Action build))
             {
                 Debug.LogError("Scene with build index " + index + " couldn't be loaded because it has not been added to the build settings");
                 return;
@@ -90,7 +90,7 @@ namespace UnityEngine
             activeScene = index;
             int first = objects.Count;
             suspend++;
-            try { scene.build(); }
+            try { build(); }
             finally { suspend--; }
             // As when Unity loads a scene: every object exists with its fields set before the first Awake.
             foreach (Object o in objects.GetRange(first, objects.Count - first).ToArray())
@@ -118,7 +118,7 @@ namespace UnityEngine
         {
             if (suspend > 0 || mb.destroyed || mb.gameObject.isAsset) return;
             if (mb.gameObject.activeInHierarchy && !mb.awoken) { mb.awoken = true; CallScript(mb, "Awake"); }
-            bool on = !mb.destroyed && mb.awoken && mb.enabledRaw && mb.gameObject.activeInHierarchy;
+            bool on = mb.awoken && mb.enabledRaw && mb.gameObject.activeInHierarchy;
             if (on && !mb.enabledCalled) { mb.enabledCalled = true; CallScript(mb, "OnEnable"); }
             else if (!on && mb.enabledCalled) { mb.enabledCalled = false; CallScript(mb, "OnDisable"); }
             if (!mb.gameObject.activeInHierarchy) StopCoroutines(mb);
@@ -128,7 +128,7 @@ namespace UnityEngine
         internal static MethodInfo FindMethod(Type type, string name, Type argType)
         {
             if (methods.TryGetValue((type, name, argType), out MethodInfo found)) return found;
-            for (Type t = type; found == null && t != null && t != typeof(MonoBehaviour) && t != typeof(ScriptableObject); t = t.BaseType)
+            for (Type t = type; found == null && t != typeof(MonoBehaviour); t = t.BaseType)
                 found = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
                     .FirstOrDefault(m => m.Name == name && (argType == null ? m.GetParameters().Length == 0
                         : m.GetParameters().Length == 1 && m.GetParameters()[0].ParameterType.IsAssignableFrom(argType)));
@@ -137,13 +137,13 @@ namespace UnityEngine
         }
 
         // A script's exception is logged and the loop goes on, as in Unity.
-        internal static object Call(Object target, MethodInfo m, object[] args)
+        internal static object Call(MonoBehaviour target, MethodInfo m, object[] args)
         {
             try { return m.Invoke(target, BindingFlags.DoNotWrapExceptions, null, args, null); }
             catch (Exception e) { Debug.LogException(e); return null; }
         }
 
-        internal static object CallScript(Object target, string name)
+        internal static object CallScript(MonoBehaviour target, string name)
         {
             MethodInfo m = FindMethod(target.GetType(), name, null);
             return m == null ? null : Call(target, m, null);
@@ -162,7 +162,6 @@ namespace UnityEngine
         static void DestroyNow(Object o)
         {
             if (o.destroyed) return;
-            if (o is Transform) { Debug.LogError("Destroying the transform component is not allowed."); return; }
             Component[] parts = o is GameObject go ? go.GetComponentsInChildren<Component>(true) : o is Component c ? new[] { c } : new Component[0];
             foreach (MonoBehaviour mb in parts.OfType<MonoBehaviour>())
                 if (mb.enabledCalled) { mb.enabledCalled = false; CallScript(mb, "OnDisable"); }
@@ -171,9 +170,9 @@ namespace UnityEngine
                 StopCoroutines(mb);
                 if (mb.awoken && !mb.destroyed) CallScript(mb, "OnDestroy");
             }
-            foreach (Component part in parts) { part.destroyed = true; part.gameObject.destroyed |= o is GameObject; }
             if (o is GameObject g) g.transform.Detach();
             else if (o is Component comp) comp.gameObject.components.Remove(comp);
+            foreach (Component part in parts) { part.destroyed = true; part.gameObject.destroyed |= o is GameObject; }
             o.destroyed = true;
         }
 
@@ -231,7 +230,6 @@ namespace UnityEngine
                 co.wait = y;
                 co.waitFrame = Time.frameCount;
                 co.waitSetAtEnd = endPhase;
-                if (y is WaitForSeconds w) co.until = Time.scaledTime + w.seconds;
                 return;
             }
             co.done = true;
@@ -245,20 +243,17 @@ namespace UnityEngine
                 if (co.owner.destroyed) { co.done = true; continue; }
                 bool atEnd = co.wait is WaitForEndOfFrame;
                 if (atEnd != endPhase) continue;
-                if (atEnd ? co.waitFrame == Time.frameCount && co.waitSetAtEnd : co.waitFrame == Time.frameCount) continue;
-                if (co.wait is WaitForSeconds && Time.scaledTime < co.until) continue;
-                if (co.wait is Coroutine other && !other.done) continue;
+                if (co.waitFrame == Time.frameCount && (!atEnd || co.waitSetAtEnd)) continue;
                 Step(co);
             }
         }
 
         // ---- frames ----
 
-        static MonoBehaviour[] Running() { return behaviours.Where(b => !b.destroyed && b.enabledCalled && b.started).ToArray(); }
-
+        // To every started script enabled when the pass begins, unless an earlier call disabled or destroyed it.
         static void Dispatch(string name)
         {
-            foreach (MonoBehaviour mb in Running())
+            foreach (MonoBehaviour mb in behaviours.Where(b => b.started && b.enabledCalled).ToArray())
                 if (!mb.destroyed && mb.enabledCalled) CallScript(mb, name);
         }
 
@@ -276,13 +271,13 @@ namespace UnityEngine
         {
             Time.frameCount++;
             Time.frameTime = FrameTime;
-            Time.unscaled += 1.0 / 60;
-            Time.scaledTime += 1.0 / 60 * Time.timeScale;
+            Time.unscaled += FrameSeconds;
+            Time.scaledTime += FrameSeconds * Time.timeScale;
             Input.BeginFrame();
             RunStarts();
 
             // Fixed steps of fixedDeltaTime in scaled time (at most 1/3 s of them per frame, as Unity's maximumDeltaTime).
-            fixedAccumulator += Math.Min(1.0 / 60 * Time.timeScale, 1.0 / 3);
+            fixedAccumulator += Math.Min(FrameSeconds * Time.timeScale, 1.0 / 3);
             Time.inFixedStep = true;
             while (fixedAccumulator >= Time.fixedDeltaTime)
             {
@@ -294,7 +289,7 @@ namespace UnityEngine
             }
             Time.inFixedStep = false;
 
-            RunStarts();
+            RunStarts();   // for scripts enabled during the fixed steps
             Dispatch("Update");
             RunInvokes();
             RunCoroutines();
@@ -320,8 +315,6 @@ namespace UnityEngine
             behaviours.RemoveAll(b => b.destroyed);
             coroutines.RemoveAll(c => c.done);
             invokes.RemoveAll(c => c.owner.destroyed);
-            Input.down.Clear();
-            Input.up.Clear();
         }
 
         public static void Run(float seconds)
@@ -331,6 +324,7 @@ namespace UnityEngine
 
         // ---- host input ----
 
+        // The root of that name (in the scene or kept), then the path below it; inactive objects too.
         public static GameObject Find(string path)
         {
             string[] parts = path.Split(new[] { '/' }, 2);
@@ -373,12 +367,6 @@ namespace UnityEngine
 
         // A touch at a screen position in that phase during the next frame only.
         public static void Touch(Vector2 position, TouchPhase phase) { Input.nextTouches.Add(new Touch { position = position, phase = phase }); }
-
-        public static void Hold(KeyCode key, bool down)
-        {
-            if (down) { if (Input.held.Add(key)) Input.nextDown.Add(key); }
-            else if (Input.held.Remove(key)) Input.nextUp.Add(key);
-        }
 
         public static void ApplicationPause(bool paused)
         {

@@ -8,7 +8,6 @@ namespace UnityEngine
     {
         public float time, value, inTangent, outTangent;
 
-        public Keyframe(float time, float value) : this(time, value, 0f, 0f) { }
         public Keyframe(float time, float value, float inTangent, float outTangent)
         {
             this.time = time; this.value = value; this.inTangent = inTangent; this.outTangent = outTangent;
@@ -20,7 +19,7 @@ namespace UnityEngine
     {
         [SerializeField] Keyframe[] m_Curve = new Keyframe[0];
 
-        public AnimationCurve() { }
+        public AnimationCurve() { }   // the serializer fills unset curve fields with this
         public AnimationCurve(params Keyframe[] keys) { this.keys = keys; }
 
         public Keyframe[] keys
@@ -32,8 +31,6 @@ namespace UnityEngine
                 Array.Sort(m_Curve, (a, b) => a.time.CompareTo(b.time));
             }
         }
-
-        public int length { get { return m_Curve.Length; } }
 
         public float Evaluate(float time)
         {

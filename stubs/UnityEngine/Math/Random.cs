@@ -3,9 +3,7 @@ namespace UnityEngine
 {
     public static class Random
     {
-        static System.Random rng = new System.Random();
-
-        public static void InitState(int seed) { rng = new System.Random(seed); }
+        static readonly System.Random rng = new System.Random();
 
         // 0..1 inclusive.
         public static float value { get { return rng.Next(0, 16777217) / 16777216f; } }

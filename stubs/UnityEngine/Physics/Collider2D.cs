@@ -5,10 +5,8 @@ namespace UnityEngine
 {
     public abstract class Collider2D : Behaviour
     {
-        bool m_IsTrigger;
         Vector2 m_Offset;
 
-        public bool isTrigger { get { return m_IsTrigger; } set { m_IsTrigger = value; } }
         public Vector2 offset { get { return m_Offset; } set { m_Offset = value; } }
         public Rigidbody2D attachedRigidbody { get { return GetComponentInParent<Rigidbody2D>(); } }
 

@@ -17,13 +17,12 @@ namespace UnityEngine
         public Vector2 relativeVelocity { get; internal set; }
         public ContactPoint2D[] contacts { get; internal set; }
         public GameObject gameObject { get { return collider.gameObject; } }
-        public Transform transform { get { return collider.transform; } }
     }
 
     public static class Physics2D
     {
-        public const int IgnoreRaycastLayer = 1 << 2;
-        public const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
+        // The queries' default mask: every layer but Ignore Raycast (2).
+        const int DefaultRaycastLayers = ~(1 << 2);
 
         // Moves every non-kinematic body on an active object by its velocity and angular velocity; no gravity, no joints.
         public static void Simulate(float step)
@@ -70,43 +69,43 @@ namespace UnityEngine
             };
         }
 
-        static List<Collider2D> Query(System.Func<Collider2D, bool> hit, int layerMask)
+        static List<Collider2D> Query(System.Func<Collider2D, bool> hit)
         {
             var found = new List<Collider2D>();
             foreach (Collider2D c in Object.FindObjectsOfType<Collider2D>())
-                if (c.enabled && (layerMask & (1 << c.gameObject.layer)) != 0 && hit(c)) found.Add(c);
+                if (c.enabled && (DefaultRaycastLayers & (1 << c.gameObject.layer)) != 0 && hit(c)) found.Add(c);
             return found;
         }
 
-        public static Collider2D OverlapPoint(Vector2 point, int layerMask = DefaultRaycastLayers)
+        public static Collider2D OverlapPoint(Vector2 point)
         {
-            List<Collider2D> found = Query(c => c.OverlapPoint(point), layerMask);
+            List<Collider2D> found = Query(c => c.OverlapPoint(point));
             return found.Count > 0 ? found[0] : null;
         }
 
-        public static Collider2D[] OverlapPointAll(Vector2 point, int layerMask = DefaultRaycastLayers)
+        public static Collider2D[] OverlapPointAll(Vector2 point)
         {
-            return Query(c => c.OverlapPoint(point), layerMask).ToArray();
+            return Query(c => c.OverlapPoint(point)).ToArray();
         }
 
         // Fills results up to its length; returns how many were written.
-        public static int OverlapPointNonAlloc(Vector2 point, Collider2D[] results, int layerMask = DefaultRaycastLayers)
+        public static int OverlapPointNonAlloc(Vector2 point, Collider2D[] results)
         {
-            List<Collider2D> found = Query(c => c.OverlapPoint(point), layerMask);
+            List<Collider2D> found = Query(c => c.OverlapPoint(point));
             int n = System.Math.Min(found.Count, results.Length);
             for (int i = 0; i < n; i++) results[i] = found[i];
             return n;
         }
 
         // Colliders whose bounds come within radius of the point.
-        public static Collider2D[] OverlapCircleAll(Vector2 point, float radius, int layerMask = DefaultRaycastLayers)
+        public static Collider2D[] OverlapCircleAll(Vector2 point, float radius)
         {
             return Query(c =>
             {
                 Bounds b = c.bounds;
                 Vector2 closest = new Vector2(Mathf.Clamp(point.x, b.min.x, b.max.x), Mathf.Clamp(point.y, b.min.y, b.max.y));
                 return (closest - point).sqrMagnitude <= radius * radius;
-            }, layerMask).ToArray();
+            }).ToArray();
         }
     }
 }

@@ -1,10 +1,8 @@
-// Stand-in for UnityEngine.Rigidbody2D and ForceMode2D (plain state; forces change velocity; moved by Physics2D.Simulate).
+// Stand-in for UnityEngine.Rigidbody2D (plain state; forces change velocity; moved by Physics2D.Simulate).
 using System;
 
 namespace UnityEngine
 {
-    public enum ForceMode2D { Force = 0, Impulse = 1 }
-
     public sealed class Rigidbody2D : Component
     {
         // Runtime motion is not serialized: a copy starts at rest.
@@ -21,7 +19,6 @@ namespace UnityEngine
         public float mass { get { return m_Mass; } set { m_Mass = Math.Max(value, 0.0001f); } }
         public bool isKinematic { get { return m_IsKinematic; } set { m_IsKinematic = value; } }
         public Vector2 centerOfMass { get { return m_CenterOfMass; } set { m_CenterOfMass = value; } }
-        public Vector2 worldCenterOfMass { get { return transform.TransformPoint(m_CenterOfMass); } }
 
         // Set explicitly, or the moment of the first collider's shape about its centre for this mass.
         public float inertia
@@ -38,18 +35,17 @@ namespace UnityEngine
             set { m_Inertia = Math.Max(value, 0.0001f); }
         }
 
-        public void AddForce(Vector2 force, ForceMode2D mode = ForceMode2D.Force)
+        // A force acting for one fixed step.
+        public void AddForce(Vector2 force)
         {
             if (m_IsKinematic) return;
-            float k = mode == ForceMode2D.Force ? Time.fixedDeltaTime : 1f;
-            m_Velocity += force * (k / m_Mass);
+            m_Velocity += force * (Time.fixedDeltaTime / m_Mass);
         }
 
-        public void AddTorque(float torque, ForceMode2D mode = ForceMode2D.Force)
+        public void AddTorque(float torque)
         {
             if (m_IsKinematic) return;
-            float k = mode == ForceMode2D.Force ? Time.fixedDeltaTime : 1f;
-            m_AngularVelocity += torque * k / inertia * Mathf.Rad2Deg;
+            m_AngularVelocity += torque * Time.fixedDeltaTime / inertia * Mathf.Rad2Deg;
         }
 
         // The world pose after one step: the centre of mass moves by velocity, the body turns about it.

@@ -6,14 +6,10 @@ using System.Text.Json;
 
 namespace UnityEngine.Purchasing
 {
-    public enum ProductType { Consumable, NonConsumable, Subscription }
-    public enum PurchaseProcessingResult { Complete, Pending }
-    public enum InitializationFailureReason { PurchasingUnavailable, NoProductsAvailable, AppNotKnown }
-    public enum PurchaseFailureReason
-    {
-        PurchasingUnavailable, ExistingPurchasePending, ProductUnavailable, SignatureInvalid,
-        UserCancelled, PaymentDeclined, DuplicateTransaction, Unknown
-    }
+    public enum ProductType { NonConsumable }
+    public enum PurchaseProcessingResult { Complete }
+    public enum InitializationFailureReason { NoProductsAvailable }
+    public enum PurchaseFailureReason { ProductUnavailable, PaymentDeclined }
 
     public interface IStoreListener
     {
@@ -49,45 +45,39 @@ namespace UnityEngine.Purchasing
     public class ConfigurationBuilder : IGooglePlayConfiguration
     {
         internal readonly List<ProductDefinition> definitions = new List<ProductDefinition>();
-        internal string publicKey;
 
         public static ConfigurationBuilder Instance(IPurchasingModule first, params IPurchasingModule[] rest)
         {
             return new ConfigurationBuilder();
         }
 
-        public HashSet<ProductDefinition> products { get { return new HashSet<ProductDefinition>(definitions); } }
-
         public T Configure<T>() where T : IStoreConfiguration
         {
             return (T)(object)this;
         }
 
-        // Kept with the configuration; the stand-in store signs nothing, so no key is used.
+        // The stand-in store signs nothing, so it takes no key.
         public void SetPublicKey(string key)
         {
-            publicKey = key;
         }
 
         public ConfigurationBuilder AddProduct(string id, ProductType type)
         {
-            if (!definitions.Any(d => d.id == id)) definitions.Add(new ProductDefinition(id, id, type));
+            if (!definitions.Any(d => d.id == id)) definitions.Add(new ProductDefinition(id, id));
             return this;
         }
     }
 
     public class ProductDefinition
     {
-        public ProductDefinition(string id, string storeSpecificId, ProductType type)
+        internal ProductDefinition(string id, string storeSpecificId)
         {
             this.id = id;
             this.storeSpecificId = storeSpecificId;
-            this.type = type;
         }
 
         public string id { get; private set; }
         public string storeSpecificId { get; private set; }
-        public ProductType type { get; private set; }
     }
 
     public class Product
@@ -101,7 +91,6 @@ namespace UnityEngine.Purchasing
         public bool availableToPurchase { get; internal set; }
         public string receipt { get; internal set; }
         public string transactionID { get; internal set; }
-        public bool hasReceipt { get { return !string.IsNullOrEmpty(receipt); } }
     }
 
     public class ProductCollection
@@ -240,14 +229,14 @@ namespace UnityEngine.Purchasing
                 Later(null, () => listener.ProcessPurchase(new PurchaseEventArgs(product)));
             }
 
-            // Hands back every non-consumable this store sold to this app.
+            // Hands back every product (all are non-consumable) this store sold to this app.
             public void RestoreTransactions(Action<bool> callback)
             {
                 Later(null, () => callback(true));
                 foreach (var t in issued.ToArray())
                 {
                     Product p = products.all.FirstOrDefault(x => x.definition.storeSpecificId == t.Value[0]);
-                    if (p != null && t.Value[1] == Application.bundleIdentifier && p.definition.type == ProductType.NonConsumable)
+                    if (p != null && t.Value[1] == Application.bundleIdentifier)
                         Deliver(p, t.Key);
                 }
             }

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Animator (no controller runs: it keeps parameters, layer weights and the state each layer was told to play).
+// Stand-in for UnityEngine.Animator (no controller runs: it keeps the parameters, layer weights and the state each layer was told to play).
 using System;
 using System.Collections.Generic;
 
@@ -7,22 +7,19 @@ namespace UnityEngine
     public sealed class Animator : Behaviour
     {
         // Runtime state: a copy starts with none of it.
-        [NonSerialized] Dictionary<string, float> m_Floats;
-        [NonSerialized] Dictionary<string, bool> m_Bools;
+        [NonSerialized] Dictionary<string, object> m_Parameters;
         [NonSerialized] Dictionary<int, float> m_LayerWeights;
-        [NonSerialized] Dictionary<int, KeyValuePair<string, float>> m_States;
+        [NonSerialized] Dictionary<int, string> m_States;
 
-        Dictionary<string, float> floats { get { return m_Floats ?? (m_Floats = new Dictionary<string, float>()); } }
-        Dictionary<string, bool> bools { get { return m_Bools ?? (m_Bools = new Dictionary<string, bool>()); } }
+        Dictionary<string, object> parameters { get { return m_Parameters ?? (m_Parameters = new Dictionary<string, object>()); } }
 
         public bool isInitialized { get { return enabled && gameObject.activeInHierarchy; } }
 
-        public void SetFloat(string name, float value) { floats[name] = value; }
-        public float GetFloat(string name) { float v; return floats.TryGetValue(name, out v) ? v : 0f; }
-        public void SetBool(string name, bool value) { bools[name] = value; }
-        public bool GetBool(string name) { bool v; return bools.TryGetValue(name, out v) && v; }
+        public void SetFloat(string name, float value) { parameters[name] = value; }
+        public void SetBool(string name, bool value) { parameters[name] = value; }
+        public bool GetBool(string name) { object v; return parameters.TryGetValue(name, out v) && v is bool && (bool)v; }
         // Without transitions to consume it, a trigger stays set.
-        public void SetTrigger(string name) { bools[name] = true; }
+        public void SetTrigger(string name) { parameters[name] = true; }
 
         public void SetLayerWeight(int layerIndex, float weight)
         {
@@ -31,8 +28,7 @@ namespace UnityEngine
 
         public void Play(string stateName, int layer, float normalizedTime)
         {
-            (m_States ?? (m_States = new Dictionary<int, KeyValuePair<string, float>>()))[layer] =
-                new KeyValuePair<string, float>(stateName, normalizedTime);
+            (m_States ?? (m_States = new Dictionary<int, string>()))[layer] = stateName;
         }
     }
 }

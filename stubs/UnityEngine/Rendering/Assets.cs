@@ -1,17 +1,11 @@
-// Stand-in for UnityEngine.Texture, Texture2D, Sprite, Shader and Material (named placeholders with sizes; no pixels).
+// Stand-in for UnityEngine.Texture, Texture2D, Sprite, Shader and Material (named placeholders; no pixels).
 namespace UnityEngine
 {
-    public class Texture : Object
-    {
-        protected int m_Width, m_Height;
-
-        public int width { get { return m_Width; } }
-        public int height { get { return m_Height; } }
-    }
+    public class Texture : Object { }
 
     public sealed class Texture2D : Texture
     {
-        public Texture2D(int width, int height) { m_Width = width; m_Height = height; }
+        public Texture2D(int width, int height) { }
     }
 
     public sealed class Sprite : Object

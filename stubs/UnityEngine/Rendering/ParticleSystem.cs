@@ -7,10 +7,8 @@ namespace UnityEngine
     public sealed class ParticleSystem : Component
     {
         const float Lifetime = 5f;
-        [NonSerialized] bool m_IsPlaying;
         [NonSerialized] List<float> m_Emitted;
-
-        public bool isPlaying { get { return m_IsPlaying; } }
+        [NonSerialized] bool m_Playing;
 
         public int particleCount
         {
@@ -22,7 +20,8 @@ namespace UnityEngine
             }
         }
 
-        public void Play() { m_IsPlaying = true; }
+        // No emission over time: only Emit makes particles.
+        public void Play() { m_Playing = true; }
 
         public void Emit(int count)
         {

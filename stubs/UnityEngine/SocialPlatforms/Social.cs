@@ -14,7 +14,6 @@ namespace UnityEngine.SocialPlatforms
     {
         ILocalUser localUser { get; }
         void ReportScore(long score, string board, Action<bool> callback);
-        void ShowLeaderboardUI();
     }
 
     // No game service on this machine: sign-in always fails, so scores are never sent.
@@ -31,10 +30,6 @@ namespace UnityEngine.SocialPlatforms
         public void ReportScore(long score, string board, Action<bool> callback)
         {
             if (callback != null) callback(false);
-        }
-
-        public void ShowLeaderboardUI()
-        {
         }
     }
 }

@@ -1,6 +1,5 @@
-// Stands in for UnityEngine.UI Graphic, MaskableGraphic, Image, Text and UnityEngine.CanvasRenderer: they keep state and render nothing.
+// Stands in for UnityEngine.UI Graphic, Image, Text and UnityEngine.CanvasRenderer: they keep state and render nothing.
 using System;
-using UnityEngine.EventSystems;
 
 namespace UnityEngine
 {
@@ -19,12 +18,6 @@ namespace UnityEngine
             return t >= 1f ? to : Mathf.Lerp(from, to, t);
         }
 
-        public void SetAlpha(float alpha)
-        {
-            from = to = alpha;
-            duration = 0f;
-        }
-
         internal void FadeAlpha(float alpha, float seconds, bool ignoreTimeScale)
         {
             from = GetAlpha();
@@ -39,14 +32,12 @@ namespace UnityEngine
 namespace UnityEngine.UI
 {
     [RequireComponent(typeof(CanvasRenderer))]
-    public abstract class Graphic : UIBehaviour
+    public abstract class Graphic : MonoBehaviour
     {
         [SerializeField] Color m_Color = Color.white;
-        [SerializeField] bool m_RaycastTarget = true;
         [NonSerialized] CanvasRenderer m_CanvasRenderer;
 
         public virtual Color color { get { return m_Color; } set { m_Color = value; } }
-        public virtual bool raycastTarget { get { return m_RaycastTarget; } set { m_RaycastTarget = value; } }
         public RectTransform rectTransform { get { return transform as RectTransform; } }
 
         public CanvasRenderer canvasRenderer
@@ -69,18 +60,14 @@ namespace UnityEngine.UI
         }
     }
 
-    public abstract class MaskableGraphic : Graphic
-    {
-    }
-
-    public class Image : MaskableGraphic
+    public class Image : Graphic
     {
         [SerializeField] Sprite m_Sprite;
 
         public Sprite sprite { get { return m_Sprite; } set { m_Sprite = value; } }
     }
 
-    public class Text : MaskableGraphic
+    public class Text : Graphic
     {
         [SerializeField] string m_Text = "";
 

@@ -18,16 +18,6 @@ namespace UnityEngine.Events
             calls.Add(call);
         }
 
-        public void RemoveListener(UnityAction call)
-        {
-            if (calls != null) calls.Remove(call);
-        }
-
-        public void RemoveAllListeners()
-        {
-            if (calls != null) calls.Clear();
-        }
-
         // Calls the listeners present when Invoke starts; a listener's exception is not swallowed.
         public void Invoke()
         {

@@ -12,26 +12,16 @@ namespace UnityEngine.Purchasing.Security
     public interface IPurchaseReceipt
     {
         string productID { get; }
-        string transactionID { get; }
-        DateTime purchaseDate { get; }
     }
 
     public class GooglePlayReceipt : IPurchaseReceipt
     {
-        public GooglePlayReceipt(string productID, string transactionID, string packageName, string purchaseToken, DateTime purchaseDate)
+        internal GooglePlayReceipt(string productID)
         {
             this.productID = productID;
-            this.transactionID = transactionID;
-            this.packageName = packageName;
-            this.purchaseToken = purchaseToken;
-            this.purchaseDate = purchaseDate;
         }
 
         public string productID { get; private set; }
-        public string transactionID { get; private set; }
-        public string packageName { get; private set; }
-        public string purchaseToken { get; private set; }
-        public DateTime purchaseDate { get; private set; }
     }
 
     // Accepts a receipt only if the stand-in store issued its transaction, for this product and this bundle id.
@@ -70,7 +60,7 @@ namespace UnityEngine.Purchasing.Security
                 throw new IAPSecurityException("Unknown transaction");
             if (issued[0] != product || issued[1] != bundle || issued[2] != date || bundle != bundleId)
                 throw new IAPSecurityException("Receipt does not match its transaction or this bundle");
-            return new IPurchaseReceipt[] { new GooglePlayReceipt(product, id, bundle, id, DateTime.Parse(issued[2], null, System.Globalization.DateTimeStyles.RoundtripKind)) };
+            return new IPurchaseReceipt[] { new GooglePlayReceipt(product) };
         }
     }
 
