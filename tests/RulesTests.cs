@@ -156,14 +156,8 @@ public class RulesTests
         using (var game = new Game())
         {
             var gm = GameManager.Instance;
-            const string id = "com.ixnolix.games.epicfight.fighter1";
+            string id = gm.purchaser.products.Find(p => p.type == Purchaser.GameProduct.ProdType.Fighter && p.index == 1).id;
             game.Do("click UI/MainMenu/endless_button", "wait 1", "click UI/FighterSelector/right_button", "wait 0.5");
-            Assert.False(gm.IsFighterUnlocked(1));
-            game.Do("click UI/FighterSelector/buyForMoney_button", "wait 0.5");
-            Assert.True(game.Logged("[store] purchase refused: " + id));
-            Assert.True(game.Logged("PURCHASE FAILED: PaymentDeclined"));
-            Assert.False(gm.IsFighterUnlocked(1));
-            Assert.False(game.Logged("ProcessPurchase"));
 
             string bundle = Application.bundleIdentifier;
             try

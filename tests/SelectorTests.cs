@@ -89,7 +89,8 @@ public class SelectorTests
         {
             game.Do("click UI/MainMenu/endless_button", "wait 1", "click " + F + "right_button", "wait 0.5",
                 "click " + F + "buyForMoney_button", "wait 0.5");
-            Assert.True(game.Logged("[store] purchase refused: com.ixnolix.games.epicfight.fighter1"));
+            string id = Gm.purchaser.products.Find(p => p.type == Purchaser.GameProduct.ProdType.Fighter && p.index == 1).id;
+            Assert.True(game.Logged("[store] purchase refused: " + id));
             Assert.False(Gm.IsFighterUnlocked(1));
             Assert.DoesNotContain("Fight_Button", game.Screen());
         }
