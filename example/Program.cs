@@ -28,12 +28,15 @@ public static class Program
         PlayerLoop.Reset(); // the player quits: Unity writes PlayerPrefs to disk on quit
     }
 
-    // Starts the player at scene 0, with PlayerPrefs in dir (or the default folder).
-    public static void Start(string dir)
+    // Starts the player at scene 0, with PlayerPrefs in dir (or the default folder) and, if given, the network
+    // state set before the boot (Awake fetches ads and the rate-us reply).
+    public static void Start(string dir, bool? net = null)
     {
         PlayerLoop.Reset();
         if (!string.IsNullOrEmpty(dir))
             Application.persistentDataPath = dir;
+        if (net.HasValue)
+            PlayerLoop.networkReachable = net.Value;
         GameScenes.Install();
         PlayerLoop.Boot(0);
     }

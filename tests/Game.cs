@@ -22,15 +22,11 @@ public class Game : IDisposable
     // A fresh launch of the app: the engine and the game's own statics start again.
     public void Restart(bool net = true)
     {
-        PlayerLoop.Reset();
         GameManager.gameOverCount = GameManager.stageCount = 0;
         SetStatic(typeof(WinScreen), "continueByVideoCounter", 0);
         foreach (string name in new[] { "m_StoreController", "m_StoreExtensionProvider", "onProductPurchasedSucceed", "onProductPurchasedFailed" })
             SetStatic(typeof(Purchaser), name, null);
-        Application.persistentDataPath = dir;
-        PlayerLoop.networkReachable = net; // before the boot: Awake fetches ads and the rate-us reply
-        GameScenes.Install();
-        PlayerLoop.Boot(0);
+        Program.Start(dir, net);
         PlayerLoop.Run(2);
     }
 
