@@ -201,14 +201,14 @@ public class WeaponSelector : ZALTANOPanel {
 	}
 	void OnPurchaseSuceeded(string id)
 	{
-		// Only a weapon product unlocks here; the weapon unlocked is the one shown now.
+		// Only a weapon product unlocks here; obj.index is the bought weapon's place in playerWeaponPool.
 		OnPurchase(GameManager.Instance.purchaser.products.Find(p => p.id == id));
 	}
 	void OnPurchase(Purchaser.GameProduct obj)
 	{
 		if (obj.type != Purchaser.GameProduct.ProdType.Weapon)
 			return;
-		GameManager.Instance.UnlockWeapon(GameManager.Instance.playerWeaponPool[currentWeapon]);
+		GameManager.Instance.UnlockWeapon(GameManager.Instance.playerWeaponPool[obj.index]);
 		GameManager.Instance.SaveGame();
 		ShowUnlockButtons(false);
 	}

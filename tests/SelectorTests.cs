@@ -105,9 +105,10 @@ public class SelectorTests
             for (int i = 0; i < 3; i++)
                 game.Do("click " + W + "right_button", "wait 0.3");
             StoreStandIn.answerPaid = true;
-            try { game.Do("click " + W + "buyForMoney_button", "wait 0.5"); }
+            try { game.Do("click " + W + "buyForMoney_button", "click " + W + "right_button", "wait 0.5"); }
             finally { StoreStandIn.answerPaid = false; }
             Assert.True(Gm.IsWeaponUnlocked(3));
+            Assert.False(Gm.IsWeaponUnlocked(4));
             Assert.False(Gm.IsFighterUnlocked(3));
             game.NoExceptions();
         }
