@@ -117,6 +117,7 @@ public class WUIElement : MonoBehaviour
                 break;
             // Center anchors leave that axis untouched, keeping whatever position was set by hand.
             case TextAnchor.UpperCenter:
+                pos.y = gameSize.y - halfHeight - offset.y;
                 break;
             case TextAnchor.UpperRight:
                 pos.x = gameSize.x - halfWidth - offset.x;

@@ -178,14 +178,17 @@ public class PartsTests : IDisposable
             return e;
         };
         WUIElement arrow = element("arrowRight", TextAnchor.UpperRight), corner = element("corner", TextAnchor.LowerLeft);
+        WUIElement top = element("top", TextAnchor.UpperCenter);
+        top.transform.localPosition = new Vector3(0.7f, 0, 0);
         Transform wheel = new GameObject("shit").transform;
         wheel.SetParent(root.transform);
-        Set(root.AddComponent<WUILayout>(), "elements", new List<WUIElement> { arrow, corner });
+        Set(root.AddComponent<WUILayout>(), "elements", new List<WUIElement> { arrow, corner, top });
         root.SetActive(true);
 
         float halfW = 5f * 1280 / 720;
         Near(new Vector3(halfW - 0.74f, 4.16f, 0), arrow.transform.localPosition);
         Near(new Vector3(-halfW + 0.74f, -4.16f, 0), corner.transform.localPosition);
+        Near(new Vector3(0.7f, 4.16f, 0), top.transform.localPosition);
 
         int downs = 0, ups = 0;
         arrow.onPointerDown.AddListener(() => downs++);
