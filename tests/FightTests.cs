@@ -98,6 +98,7 @@ public class FightTests
         using (var game = StartEndless())
         {
             string enemy = Gm.enemy.name;
+            Gm.enemy.missChance = 0;
             game.Do("hit player head 8", "wait 0.3", "hit enemy head 8", "wait 0.3");
             Assert.Contains("message_text: \"DRAW\"", game.Screen());
             Assert.True(Gm.player.dead && Gm.enemy.dead);
@@ -106,6 +107,19 @@ public class FightTests
             Assert.False(Gm.player.dead || Gm.enemy.dead);
             Assert.Equal(enemy, Gm.enemy.name);
             Assert.Equal(0, Gm.currentEndlessScore);
+            game.NoExceptions();
+        }
+    }
+
+    [Fact]
+    public void DeadFightersFlailThatMissesMeetsNoOne()
+    {
+        using (var game = StartEndless())
+        {
+            Gm.enemy.missChance = 1;
+            game.Do("hit player head 8", "wait 0.3", "hit enemy head 8", "wait 0.3");
+            Assert.Contains("YOU WIN", game.Screen());
+            Assert.False(Gm.player.dead);
             game.NoExceptions();
         }
     }

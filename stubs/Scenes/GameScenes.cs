@@ -16,6 +16,13 @@ public static partial class GameScenes
         new[] { "Default", "TransparentFX", "Ignore Raycast", null, "Water", "UI", null, null,
             "Player", "PlayerHead", "Enemy", "EnemyHead", "PlayerMelee", "Ground", "Walls", "EnemyMelee", "GroundOnly" }.CopyTo(layers, 0);
         PlayerLoop.layerNames = layers;
+        // The layer-collision matrix: GroundOnly (16) meets only Default, Ground and Walls; every other pair meets.
+        const int groundOnly = 16, ground = 1 << 0 | 1 << 13 | 1 << 14;
+        int[] masks = new int[32];
+        for (int i = 0; i < 32; i++)
+            masks[i] = (ground & 1 << i) != 0 ? ~0 : ~(1 << groundOnly);
+        masks[groundOnly] = ground;
+        PlayerLoop.layerCollisionMasks = masks;
 
         Application.bundleIdentifier = BundleId;
         Screen.SetResolution(1280, 720, true);

@@ -16,6 +16,8 @@ namespace UnityEngine
         public const float FrameTime = 1f / 60f;
         const double FrameSeconds = 1.0 / 60;   // the same in double: the clocks add it up without drift
         public static string[] layerNames = DefaultLayers();
+        // The layer-collision matrix: bit j of layerCollisionMasks[i] is set when layers i and j meet. All meet by default.
+        public static int[] layerCollisionMasks = Enumerable.Repeat(~0, 32).ToArray();
         // Every Debug line as written to the console (with its prefix), and its type.
         public static event Action<string, LogType> onLog;
 
@@ -57,6 +59,7 @@ namespace UnityEngine
             Resources.Reset(); Time.Reset(); Input.Reset(); Application.Reset(); PlayerPrefs.Reset();
             Screen.SetResolution(1280, 720, true);
             layerNames = DefaultLayers();
+            layerCollisionMasks = Enumerable.Repeat(~0, 32).ToArray();
             pendingScene = activeScene = -1;
             suspend = buildingAssets = 0;
             fixedAccumulator = 0;

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Physics2D, Collision2D and ContactPoint2D (plain stepping, bounds queries, host-reported contacts).
+// Stand-in for UnityEngine.Physics2D, Collision2D and ContactPoint2D (plain stepping, bounds queries, host-reported contacts between layers that meet).
 using System.Collections.Generic;
 using System.Linq;
 
@@ -52,6 +52,7 @@ namespace UnityEngine
         {
             if (a == null || b == null || !a.enabled || !b.enabled) return;
             if (!a.gameObject.activeInHierarchy || !b.gameObject.activeInHierarchy) return;
+            if ((PlayerLoop.layerCollisionMasks[a.gameObject.layer] & 1 << b.gameObject.layer) == 0) return;
             Collision2D forA = Contact(b, relativeVelocity, point, normal);
             Collision2D forB = Contact(a, -relativeVelocity, point, -normal);
             a.gameObject.SendMessage("OnCollisionEnter2D", forA, SendMessageOptions.DontRequireReceiver);
