@@ -41,6 +41,7 @@ public class AdsService : MonoBehaviour {
 					// Runs the caller's callback, then fetches again so the next
 					// ShowInterstitialWithBackup can find an ad available.
 					case "hide":
+						SetAdsRunning(false);
 						if (interstitialDelegate != null) {
 							interstitialDelegate();
 						}
@@ -68,6 +69,7 @@ public class AdsService : MonoBehaviour {
 			{
 				switch(state){
 					case "incentivized_result_complete":
+						SetAdsRunning(false);
 						// FindObjectOfType yields null when none is loaded, so the fighter and
 						// weapon rewards need their selector in the current scene.
 						FighterSelector fightSelect = FindObjectOfType(typeof(FighterSelector)) as FighterSelector;
@@ -86,6 +88,7 @@ public class AdsService : MonoBehaviour {
 						}
 						break;
 					case "incentivized_result_incomplete":
+						SetAdsRunning(false);
 						break;
 				}
 			};
@@ -219,7 +222,7 @@ public class AdsService : MonoBehaviour {
 
 		RateUsRestController api = RateUsRestController.SharedInstance ();
 
-		JSONNode jsonList = api.GetNagData ();
+		JSONNode jsonList = api ? api.GetNagData () : null;
 		// Needs no removeads purchase, config that does not disable ads (missing config counts as
 		// enabled), and no ad running at pause.
 		if (PlayerPrefs.GetInt ("removeads", 0) == 0) {

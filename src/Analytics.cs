@@ -22,6 +22,8 @@ public class Analytics : MonoBehaviour
 
     void OnDestroy()
     {
+        // A destroyed duplicate leaves the kept instance and its tracker alone.
+        if (analytics != this) return;
         googleAnalytics.Dispose();
 		analytics = null;
     }

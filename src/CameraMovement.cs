@@ -25,5 +25,6 @@ public class CameraMovement : MonoBehaviour {
     public void SetTarget(Vector3 target) {
         target.z = _transform.position.z;
         target.x = Mathf.Clamp(target.x, minX - _camWidth, _camWidth + maxX);
+        _transform.position = target;
     }
 }

@@ -301,15 +301,15 @@ public class EnemyBehaviour : ScriptableObject
             MoveToPlayer();
         }
 
-        // Beyond defence range the fighter follows the player's moveSpeed sign: backs off when it
-        // is positive, closes when negative, stops at zero.
+        // Beyond defence range the fighter follows the player's motion: backs off while the player
+        // comes on, closes while the player moves back, stops while the player stands.
         if (distanceToPlayer > defenceDistance + 0.2f)
         {
-            if (player.moveSpeed > 0)
+            if (player.xVelocity > 0)
             {
                 MoveAwayFromPlayer();
             }
-            else if (player.moveSpeed < 0)
+            else if (player.xVelocity < 0)
             {
 
                 MoveToPlayer();

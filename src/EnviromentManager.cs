@@ -171,9 +171,8 @@ public class EnviromentManager : MonoBehaviour {
     {
         Background newBackground = backgrounds.Random();
 
-        // Never picks the same background twice in a row; with a single entry that is already
-        // current, this loops forever.
-        while (currentBG == newBackground)
+        // Never picks the same background twice in a row, unless it is the only one.
+        while (backgrounds.Length > 1 && currentBG == newBackground)
         {
             newBackground = backgrounds.Random();
         }

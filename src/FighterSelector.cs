@@ -303,19 +303,21 @@ public class FighterSelector:ZALTANO.ZALTANOPanel
 		if (!GameManager.Instance.data.reviewed) {
 			RateUsRestController rateUs = RateUsRestController.SharedInstance ();
 			rateUs.OnRateButtonClick ();
-			// Unlocks whichever fighter is selected one second later, not necessarily the one
-			// shown at click time.
+			// Unlocks the fighter shown at click time one second later.
+			reviewedFighter = selectedFighter;
 			Invoke ("OnReviewDone", 1);
 			GameManager.Instance.data.reviewed = true;
 		}
 		Analytics.LogEvent ("Fighter Selection Screen", "Button Event", "Review");
 	}
 
+	Fighter reviewedFighter;
+
 	void OnReviewDone()
 	{
-		GameManager.Instance.UnlockFighter (selectedFighter);
+		GameManager.Instance.UnlockFighter (reviewedFighter);
 		GameManager.Instance.SaveGame ();
-		ShowUnlockButtons (false);
+		ShowUnlockButtons (!GameManager.Instance.IsFighterUnlocked (selectedFighter));
 	}
 
 	public void OnVideoDone()
@@ -386,7 +388,7 @@ public class FighterSelector:ZALTANO.ZALTANOPanel
 			return;
 		GameManager.Instance.UnlockFighter (GameManager.Instance.fighterPool [obj.index]);
 		GameManager.Instance.SaveGame ();
-		ShowUnlockButtons (false);
+		ShowUnlockButtons (!GameManager.Instance.IsFighterUnlocked (selectedFighter));
 	}
 
 	void OnBackButtonClick ()

@@ -82,7 +82,7 @@ public class Flippable : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Reflecting the body also reverses rotation sense, so hinge limits are negated.
+	/// Reflecting the body also reverses rotation sense, so hinge limits are negated and swapped.
 	/// </summary>
 	public void Flip(Vector2 dir)
 	{
@@ -99,8 +99,8 @@ public class Flippable : MonoBehaviour {
 			if (hinge && hinge.useLimits)
 			{
 				hinge.limits = new JointAngleLimits2D () {
-					min = hinge.limits.min * -1,
-					max = hinge.limits.max * -1
+					min = hinge.limits.max * -1,
+					max = hinge.limits.min * -1
 				}; 
 			}
 		}

@@ -1007,13 +1007,15 @@ public class GameManager : MonoBehaviour
     #region Menu navigation
 
     /// <summary>
-    /// Only this path sets timeScale directly and leaves fixedDeltaTime alone; Resume sets 1 again.
+    /// Only this path sets timeScale directly and leaves fixedDeltaTime alone; Resume brings back
+    /// the time scale from before the pause, slow motion included.
     /// </summary>
     public void Pause()
     {
         if (isPlaying) 
         {
             AdsService instance = AdsService.SharedInstance();
+            timeScaleBeforePause = Time.timeScale;
             Time.timeScale = 0.0f;
             isPlaying = false;
             instance.PauseGameForAds = false;
@@ -1021,9 +1023,11 @@ public class GameManager : MonoBehaviour
         }
     }
 
+    float timeScaleBeforePause = 1.0f;
+
     public void Resume()
     {
-        Time.timeScale = 1.0f;
+        SetTimeScale(timeScaleBeforePause);
         isPlaying = true;
         UI.pauseMenu.Hide(true);
     }

@@ -56,7 +56,7 @@ public class InterfaceUtilily : MonoBehaviour
         meshes = FindObjectsOfType<MeshRenderer>();
         Transform fpsTransform = transform.FindChild("fps");
         fpsText = fpsTransform != null ? fpsTransform.GetComponent<Text>() : null;
-        _timeScale = 1;
+        if (!changeTimeScale) _timeScale = 1;
         var x = new object[1024];
         for (var i = 0; i < 1024; i++) x[i] = new byte[1024];
 		x = null;
@@ -163,6 +163,7 @@ public class InterfaceUtilily : MonoBehaviour
     {
         foreach (MeshRenderer m in meshes)
         {
+            if (!m) continue;
             // Renderers within 30 units of z=0 get order z*-1000, so z=0.5 gives -500 and smaller
             // z draws on top. All others share -1000. Only renderers found in Awake are updated.
             if (Mathf.Abs(m.transform.position.z) < 30)
@@ -356,7 +357,7 @@ public class InterfaceUtilily : MonoBehaviour
         if (array.Length < 2) return array[0];
         List<T> list = new List<T>(array);
         var result = list.FindAll(i => isMatchesFilter(i));
-        return result[UnityEngine.Random.Range(0, result.Count)];
+        return result.Count == 0 ? default(T) : result[UnityEngine.Random.Range(0, result.Count)];
     }
 
     public static T RandomItem<T>(List<T> array, FilterHandler<T> isMatchesFilter) where T : Component
@@ -364,7 +365,7 @@ public class InterfaceUtilily : MonoBehaviour
         if (array.Count == 0) return default(T);
         if (array.Count < 2) return array[0];
         var result = array.FindAll(i => isMatchesFilter(i));
-        return result[UnityEngine.Random.Range(0, result.Count)];
+        return result.Count == 0 ? default(T) : result[UnityEngine.Random.Range(0, result.Count)];
     }
 
     public static float CathetusLenght(float hypotenuse, float cathetus)
@@ -407,13 +408,13 @@ public class InterfaceUtilily : MonoBehaviour
 
     public static bool Chance(int percent)
     {
-        // Range(0,100) yields 0..99 and the test is inclusive.
-        return (UnityEngine.Random.Range(0, 100) <= percent);
+        // Range(0,100) yields 0..99, so 0 is never true and 100 always.
+        return (UnityEngine.Random.Range(0, 100) < percent);
     }
 
     public static bool Chance(float percent)
     {
-        return (UnityEngine.Random.Range(0, 100) <= percent);
+        return (UnityEngine.Random.Range(0, 100) < percent);
     }
 
     public static void MovePlaneZ(float depth)
@@ -525,8 +526,8 @@ public class InterfaceUtilily : MonoBehaviour
 
     public static Vector3 Offset(Vector3 targetPosition, Vector3 offset)
     {
-        targetPosition.x += targetPosition.x - offset.x;
-        targetPosition.y += targetPosition.y - offset.y;
+        targetPosition.x += offset.x;
+        targetPosition.y += offset.y;
         return targetPosition;
     }
 
@@ -606,7 +607,7 @@ public class InterfaceUtilily : MonoBehaviour
     public static T OverlapFirstPoint<T>(Vector3 pos)
     {
         var overlap = Physics2D.OverlapPoint(pos);
-        var source = overlap.GetComponent<T>();
+        var source = overlap != null ? overlap.GetComponent<T>() : default(T);
         if
             (
                 source != null
@@ -617,7 +618,7 @@ public class InterfaceUtilily : MonoBehaviour
     public static T OverlapFirstPoint<T>()
     {
         var overlap = Physics2D.OverlapPoint(GetMouse());
-        var source = overlap.GetComponent<T>();
+        var source = overlap != null ? overlap.GetComponent<T>() : default(T);
         if
             (
                 source != null
@@ -644,7 +645,7 @@ public class InterfaceUtilily : MonoBehaviour
         foreach (var o in overlap)
         {
             var source = o.GetComponent<T>();
-            if (source != null)
+            if (source != null && condition(source))
                 return source;
         }
         return default(T);

@@ -180,7 +180,8 @@ public class RateUsRestController : MonoBehaviour
 
     void OnDestroy ()
     {
-        rateUsRestController = null;
+        if (rateUsRestController == this)
+            rateUsRestController = null;
     }
 
 

@@ -100,9 +100,7 @@ public class WUIElement : MonoBehaviour
         float halfHeight = sprite.rect.height / sprite.pixelsPerUnit / 2;
 
         halfWidth *= Mathf.Abs(transform.localScale.x);
-        // Height is scaled by localScale.x, not y, so a non-uniform scale places the element by
-        // its x scale on both axes.
-        halfHeight *= Mathf.Abs(transform.localScale.x);
+        halfHeight *= Mathf.Abs(transform.localScale.y);
 
         // Camera.main size halved gives the distance from the view centre to each edge, so
         // positions assume the element's parent is centred on the camera.

@@ -210,7 +210,7 @@ public class WeaponSelector : ZALTANOPanel {
 			return;
 		GameManager.Instance.UnlockWeapon(GameManager.Instance.playerWeaponPool[obj.index]);
 		GameManager.Instance.SaveGame();
-		ShowUnlockButtons(false);
+		ShowUnlockButtons(!GameManager.Instance.IsWeaponUnlocked(currentWeapon));
 	}
 	void OnReviewButtonClick()
 	{
@@ -219,9 +219,10 @@ public class WeaponSelector : ZALTANOPanel {
 		if(GameManager.Instance.data.reviewed == false)
 		{
 			rateController.OnRateButtonClick();
+			reviewedWeapon = currentWeapon;
 
-			// The unlock comes 1 s after opening the rating page and does not wait for a review to
-			// be written.
+			// The unlock of the weapon shown now comes 1 s after opening the rating page and does
+			// not wait for a review to be written.
 			Invoke("OnReviewDone" , 1.0f);
 
 			// Set before the delayed unlock, so a second click cannot unlock again.
@@ -231,11 +232,12 @@ public class WeaponSelector : ZALTANOPanel {
 		Analytics.LogEvent("Weapon Selector Screen", "Button Event", "Review");
 	}
 
+	int reviewedWeapon;
 	void OnReviewDone()
 	{
-		GameManager.Instance.UnlockWeapon(GameManager.Instance.playerWeaponPool[currentWeapon]);
+		GameManager.Instance.UnlockWeapon(GameManager.Instance.playerWeaponPool[reviewedWeapon]);
 		GameManager.Instance.SaveGame();
-		ShowUnlockButtons(false);
+		ShowUnlockButtons(!GameManager.Instance.IsWeaponUnlocked(currentWeapon));
 	}
 
 	bool videoValue;

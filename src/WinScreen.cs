@@ -130,6 +130,7 @@ public class WinScreen : ZALTANOPanel
 	void OnShow()
 	{
 		SmartLoc.SetLocalizedText(videoButton.gameObject, "txt", "WATCH VIDEO & CONTINUE");
+		videoButton.gameObject.name = "video_button";
 
 		GameManager.Instance.UI.playScreen.scoreText.transform.SetParentAndKeepScale(ZALTANORoot.Instance.rectTransform);
 		GameManager.Instance.UI.playScreen.bestText.transform.SetParentAndKeepScale(ZALTANORoot.Instance.rectTransform);

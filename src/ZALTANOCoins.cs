@@ -30,6 +30,7 @@ public class ZALTANOCoins : ZALTANO.ZALTANOElement {
 
         public void Reset() {
             rect.gameObject.SetActive(false);
+            emmited = false;
         }
 
         public void Emit() {
@@ -96,9 +97,11 @@ public class ZALTANOCoins : ZALTANO.ZALTANOElement {
 
             // Real-time wait, so emission continues while timeScale is 0.
             yield return new WaitForSecondsRealtime(emissionRate + UnityEngine.Random.Range(0f, rateVariation));
+            coinPool[currentCoinIndex].onReachTarget = OnCoinReached;
             if ((currentCoinIndex >= steps - 1)) {
                 // The last coin writes targetTo exactly instead of adding step.
                 coinPool[currentCoinIndex].onReachTarget = () => {
+                    to = targetTo;
                     emitToText.text = targetTo.ToString();
                 };
             }
@@ -108,7 +111,8 @@ public class ZALTANOCoins : ZALTANO.ZALTANOElement {
     }
 
     void OnCoinReached() {
-        to += step;
+        // A coin that lands after the last one leaves the total at targetTo.
+        to = Mathf.Min(to + step, targetTo);
         // Shows the running total truncated to an integer.
         emitToText.text = ((int)to).ToString();
     }
@@ -125,18 +129,18 @@ public class ZALTANOCoins : ZALTANO.ZALTANOElement {
     }
 
     public void StartEmission(float steps, int from, int to) {
+        StopAllCoroutines();
         currentCoinIndex = 0;
         emitToText.text = to.ToString();
         this.from = from;
         this.to = to;
+        // Clamped before step is computed, so 20 steps with a pool of 10 give ten coins.
+        steps = Mathf.Clamp(steps, 0, poolSize);
         // This equals from / steps: from 50 over 10 steps adds 5 per coin. targetTo is the full
         // sum.
         step = (to + from - to) / steps;
         targetTo = to + from;
         targetFrom = 0;
-        // Clamped after step is computed, so 20 steps with a pool of 10 give step 2.5 and ten
-        // coins.
-        steps = Mathf.Clamp(steps, 0, poolSize);
         StartCoroutine(Emission((int)Mathf.RoundToInt(steps)));
 
 

@@ -52,6 +52,23 @@ public class FightTests
     }
 
     [Fact]
+    public void ScaredAiHoldsWhileThePlayerStandsAndBacksOffAsHeComes()
+    {
+        using (var game = StartEndless())
+        {
+            foreach (EnemyBehaviour b in Gm.database.enemyBehaviours)
+                b.mood = EnemyBehaviour.Mood.Scared;
+            game.Do("wait 0.5");
+            float x = Gm.enemy.body.position.x;
+            game.Do("wait 1");
+            Assert.InRange(Gm.enemy.body.position.x, x - 0.1f, x + 0.1f);
+            game.Do("down " + Play + "right_button", "wait 1");
+            Assert.True(Gm.enemy.body.position.x > x + 0.2f);
+            game.NoExceptions();
+        }
+    }
+
+    [Fact]
     public void GameOverContinueByVideoRetryReviewMenuAndAds()
     {
         using (var game = StartEndless())

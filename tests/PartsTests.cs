@@ -101,6 +101,12 @@ public class PartsTests : IDisposable
         Transform origin = new GameObject("origin").transform;
         Assert.Equal("item1", InterfaceUtilily.ClosestItem(items, origin).name);
         Assert.Equal("item5", InterfaceUtilily.FarestItem(items, origin).name);
+        Assert.Null(InterfaceUtilily.RandomItem(items, i => false));
+        Assert.Equal(new Vector3(4, 6, 1), InterfaceUtilily.Offset(new Vector3(1, 2, 1), new Vector3(3, 4, 0)));
+        new GameObject("box").AddComponent<BoxCollider2D>();
+        Assert.Null(InterfaceUtilily.OverlapFirstPoint<BoxCollider2D>(new Vector3(50, 50, 0)));
+        Assert.Null(InterfaceUtilily.OverlapPoint<BoxCollider2D>(Vector3.zero, c => false));
+        Assert.NotNull(InterfaceUtilily.OverlapPoint<BoxCollider2D>(Vector3.zero, c => true));
 
         var ui = new GameObject("ui").AddComponent<InterfaceUtilily>();
         float moved = -1;
@@ -127,6 +133,24 @@ public class PartsTests : IDisposable
         Time.timeScale = 1;
         PlayerLoop.Run(1.2f);
         Assert.Equal(2f, moved);
+    }
+
+    [Fact]
+    public void FlipMirrorsHingeLimitsAndCameraMovesToItsTarget()
+    {
+        var arm = new GameObject("arm");
+        HingeJoint2D hinge = arm.AddComponent<HingeJoint2D>();
+        hinge.useLimits = true;
+        hinge.limits = new JointAngleLimits2D { min = -10, max = 40 };
+        arm.AddComponent<Flippable>().Flip(Vector2.right);
+        Assert.Equal((-40f, 10f), (hinge.limits.min, hinge.limits.max));
+
+        var camObject = new GameObject("camera") { tag = "MainCamera" };
+        camObject.AddComponent<Camera>().orthographic = true;
+        CameraMovement movement = camObject.AddComponent<CameraMovement>();
+        PlayerLoop.Frame();
+        movement.SetTarget(new Vector3(2, 3, 5));
+        Assert.Equal(new Vector3(2, 3, 0), camObject.transform.position);
     }
 
     [Fact]

@@ -1,5 +1,7 @@
+using System;
 using System.IO;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 public class ServiceTests
@@ -35,6 +37,10 @@ public class ServiceTests
     {
         using (var game = new Game())
         {
+            // The splash loaded again brings copies of the kept services, which give way to the first ones.
+            SceneManager.LoadScene(0);
+            game.Do("wait 3");
+            Assert.NotNull(RateUsRestController.SharedInstance());
             (string click, string evt)[] presses = {
                 ("UI/MainMenu/sound_button", "Main Screen / Button Event / Audio"),
                 ("UI/MainMenu/endless_button", "Main Screen / Button Event / Endless"),
@@ -50,6 +56,30 @@ public class ServiceTests
                 game.Do("click " + p.click, "wait 1");
                 Assert.Contains("[analytics] event " + p.evt, game.log);
             }
+            game.NoExceptions();
+        }
+    }
+
+    [Fact]
+    public void BootupAfterPauseShowsAnInterstitialUnlessAnAdWasOn()
+    {
+        using (var game = new Game())
+        {
+            Func<int> interstitials = () => game.log.FindAll(l => l.Contains("[ads] interstitial shown")).Count;
+            AdsService ads = AdsService.SharedInstance();
+            game.Do("click UI/MainMenu/endless_button", "wait 1", "click UI/FighterSelector/Fight_Button", "wait 2",
+                "hit enemy head 8", "wait 10", "click UI/WinScreen/video_button", "pause", "resume");
+            ads.SubSequentBootup("");
+            Assert.Equal(0, interstitials());
+
+            game.Do("wait 1", "pause", "resume");
+            ads.SubSequentBootup("");
+            Assert.Equal(1, interstitials());
+
+            UnityEngine.Object.Destroy(RateUsRestController.SharedInstance().gameObject);
+            game.Do("wait 1");
+            ads.SubSequentBootup("");
+            Assert.Equal(2, interstitials());
             game.NoExceptions();
         }
     }
