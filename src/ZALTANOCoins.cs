@@ -36,13 +36,15 @@ public class ZALTANOCoins : ZALTANO.ZALTANOElement {
         public void Emit() {
             rect.gameObject.SetActive(true);
             rect.position = origin.position;
+            // Each coin samples the noise from its own spot, so coins drift apart.
+            noise = UnityEngine.Random.Range(0f, 100f);
             reached = false;
             emmited = true;
         }
 
         public void Fly() {
             if (!reached && emmited) {
-                rect.position = Vector2.Lerp(rect.position, target.position + new Vector3(Mathf.PerlinNoise(100, 100), Mathf.PerlinNoise(100, 100)), Time.unscaledDeltaTime * speed);
+                rect.position = Vector2.Lerp(rect.position, target.position + new Vector3(Mathf.PerlinNoise(noise, Time.unscaledTime), Mathf.PerlinNoise(Time.unscaledTime, noise)), Time.unscaledDeltaTime * speed);
                 float distance = (target.position - rect.position).sqrMagnitude;
                 // Squared distance below 1 means within one unit. The coin then hides, reports
                 // once and stops flying.
