@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using UnityEngine.SocialPlatforms;
 
 /// <summary>
-/// Container class for all progress data step 14
+/// Container class for all progress data
 /// </summary>
 [System.Serializable]
 public class SaveData
@@ -181,21 +181,21 @@ public class GameManager : MonoBehaviour
 		// Viewport (0.25, 0.38) and (0.75, 0.38) put the fighters a quarter of the screen in from
 		// each side at the same height. The enemy spot gets z = 1 so the two bodies sort at
 		// different depths.
-		playerSpot.position = Camera.main.ViewportToWorldPoint(new Vector3(0.25f, 0.38f, 0)); //step 22
+		playerSpot.position = Camera.main.ViewportToWorldPoint(new Vector3(0.25f, 0.38f, 0));
 		enemySpot.position = Camera.main.ViewportToWorldPoint(new Vector3(0.75f, 0.38f, 0));
 		playerSpot.position = new Vector3(playerSpot.position.x, playerSpot.position.y, 0);
 		enemySpot.position = new Vector3(enemySpot.position.x, enemySpot.position.y, 1);
         Application.targetFrameRate = 60;
-		EventManager.Init(); //prepare event system //step 3
-		LoadSave(); //step 4
-		FindComponents(); //step 5
-		database.LoadFromResources(); //step 6
-		CreateCharacterPool(); //step 9
-		CreateWeaponPool(); //step 10
-		InitializeComponents(); //step 13
-		AddEventListeners(); //step 16
-		coins = data.coins; //step 19
-		UI.mainMenu.Show(true); //step 20
+		EventManager.Init(); //prepare event system
+		LoadSave();
+		FindComponents();
+		database.LoadFromResources();
+		CreateCharacterPool();
+		CreateWeaponPool();
+		InitializeComponents();
+		AddEventListeners();
+		coins = data.coins;
+		UI.mainMenu.Show(true);
 		InitGooglePlayGameServices();
 	}
 
@@ -208,12 +208,12 @@ public class GameManager : MonoBehaviour
         Social.localUser.Authenticate(success => { });
     }
 
-	void InitializeComponents() //step 13
+	void InitializeComponents()
 	{
 		UI.Init();
 		enviroment.Init();
 
-		//turn off envoriment game object untill game starts step 19
+		//turn off envoriment game object untill game starts
 		enviroment.gameObject.SetActive(false);
 
 		sound.Init();
@@ -228,7 +228,7 @@ public class GameManager : MonoBehaviour
 	/// A missing key creates defaults with only fighter 0 and weapon 0 unlocked, and saves at once
 	/// so the key exists from then on.
 	/// </summary>
-	void LoadSave() //step 4
+	void LoadSave()
 	{
 		if(PlayerPrefs.HasKey("save"))
 		{
@@ -245,7 +245,7 @@ public class GameManager : MonoBehaviour
 	/// Each fighter gets its own weapon chain, hinged to the lower right arm. FindChild paths must
 	/// match the prefab hierarchy, or the lookup returns null and the next call throws.
 	/// </summary>
-	void CreateCharacterPool() //step 9
+	void CreateCharacterPool()
 	{
 		fighterPool = new Fighter[database.fighters.Count];
 		
@@ -275,7 +275,7 @@ public class GameManager : MonoBehaviour
 	/// Two instances per weapon let the player and enemy hold the same weapon type at once. Array
 	/// index equals database index, which keeps the weapon unlock indices aligned.
 	/// </summary>
-	void CreateWeaponPool() //step 10
+	void CreateWeaponPool()
 	{
 		playerWeaponPool = new Weapon[database.weapons.Count];
 		enemyWeaponPool = new Weapon[database.weapons.Count];
@@ -291,7 +291,7 @@ public class GameManager : MonoBehaviour
 		}
 	}
 	
-	void FindComponents() //step 5
+	void FindComponents()
 	{
 		purchaser = GetComponent<Purchaser>();
 		_instance = this;
@@ -364,7 +364,7 @@ public class GameManager : MonoBehaviour
     /// currentStage is compared after MoveToNextStage, so beating the last opponent makes it equal
     /// opponents.Length and ends the tournament. The stage label is 1-based.
     /// </summary>
-    void ProceedToTournamentNextRound() //step 62
+    void ProceedToTournamentNextRound()
     {
         Instance.sound.StartMusic(SoundManager.ThemeMode.MENU, 1);
         currentTournament.MoveToNextStage();
@@ -395,10 +395,10 @@ public class GameManager : MonoBehaviour
         SetTimeScale(1);
     }
 
-    #region step 57
+    #region endless continue
     public void OnVideoEndlessContinue()
     {
-        UI.winScreen.Hide(true); //step 59
+        UI.winScreen.Hide(true);
         UI.StartCountDown(ContinueEndless, 3);
     }
 
@@ -406,7 +406,7 @@ public class GameManager : MonoBehaviour
     /// Unlike ContinueEndlessSession, the score is kept rather than incremented, because this
     /// resumes after a loss.
     /// </summary>
-    void ContinueEndless() //step 57
+    void ContinueEndless()
     {
         SetScore(currentEndlessScore);
         SpawnEnemy(PickRandomEnemy());
@@ -419,7 +419,7 @@ public class GameManager : MonoBehaviour
     }
     #endregion
 
-    #region step 35 
+    #region tournament sessions
 
     public void StartNewTournamentSession()
     {
@@ -470,7 +470,7 @@ public class GameManager : MonoBehaviour
         UI.playScreen.ShowMessage("FIRST TO 3 WINS", 2f);
     }
 
-    public void WinTheTournament() //step 60
+    public void WinTheTournament()
     {
         UI.tournamentCompletedMenu.Show(true);
         UI.playScreen.Hide(true);
@@ -478,7 +478,7 @@ public class GameManager : MonoBehaviour
 
     #endregion
 
-    #region step 17 (logic)
+    #region logic
 
     void OnGameStarted()
     {
@@ -533,7 +533,7 @@ public class GameManager : MonoBehaviour
 		enemy.weapon.SetCollider(false);
 		OnKill();
     }
-    #region 45
+    #region death confirmation
 
     /// <summary>
     /// Tournament losses cost one life. At 0 the tournament ends; otherwise the round replays after
@@ -587,7 +587,7 @@ public class GameManager : MonoBehaviour
             if (currentTournament.currentOpponentLifes == 0)
             {
                 currentTournament.SetUI();
-                Invoke("ProceedToTournamentNextRound", 1f); //step 61
+                Invoke("ProceedToTournamentNextRound", 1f);
                 
                 UI.playScreen.ShowMessage("KNOCKED OUT", 3f);
 
@@ -612,9 +612,9 @@ public class GameManager : MonoBehaviour
 
     #endregion
 
-    #region step 18 (gameflow)
+    #region gameflow
 
-    public void EndSession() //step 18
+    public void EndSession()
     {
         player.Reset();
         enemy.Reset();
@@ -630,7 +630,7 @@ public class GameManager : MonoBehaviour
             UI.tournamentMenu.StartNewTournament();
             UI.tournamentMenu.Show(true);
         }
-        else //endless session step 56
+        else //endless session
         {
             UI.FlashBlackScreen(0.3f);
             // The session swap waits 0.3 s, the length of the black flash, so the change happens
@@ -647,7 +647,7 @@ public class GameManager : MonoBehaviour
         }
     }
 
-    public void ContinueEndlessSession() //step 18
+    public void ContinueEndlessSession()
     {
         SetScore(currentEndlessScore + 1);
         SpawnEnemy(PickRandomEnemy());
@@ -662,7 +662,7 @@ public class GameManager : MonoBehaviour
         
     }
 
-    void RestartCurrentRound() //step 20
+    void RestartCurrentRound()
     {
         enemy.Reset();
         player.Reset();
@@ -672,7 +672,7 @@ public class GameManager : MonoBehaviour
         enemy.Prepare();
     }
 
-    public void StartNewEndlessSession(Fighter _player) //step 21
+    public void StartNewEndlessSession(Fighter _player)
     {
         enviroment.SetRandomBackground();
         isTournament = false;
@@ -714,7 +714,7 @@ public class GameManager : MonoBehaviour
 		Debug.Log(string.Format("{0}", "Buy10Lifes"));
 	}
 
-    public void SetPlayer(Fighter newPlayer) //step 21
+    public void SetPlayer(Fighter newPlayer)
     {
         if (player != null)
         {
@@ -723,16 +723,16 @@ public class GameManager : MonoBehaviour
         player = newPlayer;
     }
 
-    public void SaveGame() //step 44
+    public void SaveGame()
     {
         PlayerPrefs.SetString("save", JsonUtility.ToJson(data, false));
     }
 
     #endregion
 
-    #region step 22 (random stuff)
+    #region random stuff
 
-    Fighter PickRandomEnemy() //step 22
+    Fighter PickRandomEnemy()
     {
         // Excludes the current player and the current enemy, so the same opponent never comes
         // twice in a row; this needs at least three fighters or choices is empty.
@@ -751,7 +751,7 @@ public class GameManager : MonoBehaviour
         return System.Array.FindIndex(playerWeaponPool, delegate (Weapon w) { return w == weapon; });
     }
 
-	Weapon PickRandowmPlayerWeapon() //step 22
+	Weapon PickRandowmPlayerWeapon()
 	{
 		return playerWeaponPool.Random();
 	} 
@@ -763,7 +763,7 @@ public class GameManager : MonoBehaviour
 
     #endregion
 
-    #region step 24 (utility scripts)
+    #region utility scripts
 
     public void SetScore(int score)
     {
@@ -783,7 +783,7 @@ public class GameManager : MonoBehaviour
 
     #endregion
 
-    #region step 41 (some extra things)
+    #region some extra things
 
     /// <summary>
     /// Uses realtime waits so the fade still finishes while timeScale is slowed or 0. The action
@@ -805,7 +805,7 @@ public class GameManager : MonoBehaviour
 	
 	public void FadeToContinueTournament()
     {
-        StartCoroutine(actionInBlackScreen(ContinueTournamentRound, 0.3f, 0, 0)); //step 62
+        StartCoroutine(actionInBlackScreen(ContinueTournamentRound, 0.3f, 0, 0));
     }
 	
 	void FadeToRestartCurrentRound()
@@ -897,7 +897,7 @@ public class GameManager : MonoBehaviour
         SaveGame();
     }
 
-    #region step 40
+    #region main menu
 
     public void GoToMainMenu(bool showAd = false)
 	{

@@ -5,10 +5,10 @@ using SimpleJSON;
 using UnityEngine;
 /// <summary>
 /// RATE US REST API INTEGRATION
-/// 1-> Set Service Path
-/// 2-> Re-Initialize On Android on App ReStart
-/// 5-> Show Nag if Appropriate
-/// 7-> Rate Us Button Handler
+/// -> Set Service Path
+/// -> Re-Initialize On Android on App ReStart
+/// -> Show Nag if Appropriate
+/// -> Rate Us Button Handler
 /// </summary>
 public class RateUsRestController : MonoBehaviour
 {
