@@ -32,7 +32,7 @@ public class AdsService : MonoBehaviour {
 
 			HeyzapAds.Start ("YOUR_HEYZAP_PUBLISHER_ID", HeyzapAds.FLAG_NO_OPTIONS);
 
-			HZInterstitialAd.AdDisplayListener listener = delegate(string state, string tag)
+			HZInterstitialAd.AdDisplayListener interstitialListener = delegate(string state, string tag)
 			{
 				switch(state) {
 					case "show":
@@ -65,7 +65,7 @@ public class AdsService : MonoBehaviour {
 				}
 			};
 			//whenever we display the ad and its hidden, we get this
-			HZIncentivizedAd.AdDisplayListener listener2 = delegate(string state, string tag)
+			HZIncentivizedAd.AdDisplayListener incentivizedListener = delegate(string state, string tag)
 			{
 				switch(state){
 					case "incentivized_result_complete":
@@ -93,8 +93,8 @@ public class AdsService : MonoBehaviour {
 				}
 			};
 
-			HZInterstitialAd.SetDisplayListener(listener);
-			HZIncentivizedAd.SetDisplayListener(listener2);
+			HZInterstitialAd.SetDisplayListener(interstitialListener);
+			HZIncentivizedAd.SetDisplayListener(incentivizedListener);
 
 			HZInterstitialAd.Fetch();
 			HZIncentivizedAd.Fetch();

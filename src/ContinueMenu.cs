@@ -4,8 +4,8 @@ using UnityEngine.UI;
 
 public class ContinueMenu : ZALTANOPanel
 {
-    public Button videoZALTANORaycaster { get; private set; }
-    public Button iapZALTANORaycaster { get; private set; }
+    public Button videoButton { get; private set; }
+    public Button iapButton { get; private set; }
 
     public override void Init()
     {
@@ -18,15 +18,13 @@ public class ContinueMenu : ZALTANOPanel
     {
         // Children named video_button and iap_button must exist. Otherwise FindChild returns null
         // and GetComponent below throws.
-        Transform videoButton = transform.FindChild("video_button");
-        Transform IAPButton = transform.FindChild("iap_button");
-        videoZALTANORaycaster = videoButton.GetComponent<Button>();
-        iapZALTANORaycaster = IAPButton.GetComponent<Button>();
+        videoButton = transform.FindChild("video_button").GetComponent<Button>();
+        iapButton = transform.FindChild("iap_button").GetComponent<Button>();
     }
     private void AddListeners()
     {
 		// Bound to GameManager.Instance as it is at Init time.
-		videoZALTANORaycaster.onClick.AddListener (GameManager.Instance.ShowRewardedVideo);
-		iapZALTANORaycaster.onClick.AddListener (GameManager.Instance.Buy10Lifes);
+		videoButton.onClick.AddListener (GameManager.Instance.ShowRewardedVideo);
+		iapButton.onClick.AddListener (GameManager.Instance.Buy10Lifes);
     }
 }

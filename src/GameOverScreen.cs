@@ -5,9 +5,9 @@ using ZALTANO;
 public class GameOverScreen : ZALTANOPanel
 {
 	
-	public Button retryZALTANORaycaster { get; private set; }
-	public Button menuZALTANORaycaster { get; private set; }
-    public Button continueZALTANORaycaster { get; private set; }
+	public Button retryButton { get; private set; }
+	public Button menuButton { get; private set; }
+    public Button continueButton { get; private set; }
     public Text coinText { get; private set; }
     public Button videoButton { get; private set; }
     Text title;
@@ -21,15 +21,15 @@ public class GameOverScreen : ZALTANOPanel
 	
 	void BindTramsforms()
 	{
-		retryZALTANORaycaster = transform.FindChild("retry_button").GetComponent<Button>();
-		menuZALTANORaycaster = transform.FindChild("menu_button").GetComponent<Button>();
-        continueZALTANORaycaster = transform.FindChild("continue_button").GetComponent<Button>();
+		retryButton = transform.FindChild("retry_button").GetComponent<Button>();
+		menuButton = transform.FindChild("menu_button").GetComponent<Button>();
+        continueButton = transform.FindChild("continue_button").GetComponent<Button>();
         coinText = transform.FindChild("coinPanel/coin_text").GetComponent<Text>();
         videoButton = transform.FindChild("video_button").GetComponent<Button>();
         title = transform.FindChild("title").GetComponent<Text>();
 
-        SmartLoc.SetLocalizedText(retryZALTANORaycaster.gameObject, "txt", "FIGHT AGAIN");
-        SmartLoc.SetLocalizedText(menuZALTANORaycaster.gameObject, "txt","MENU");
+        SmartLoc.SetLocalizedText(retryButton.gameObject, "txt", "FIGHT AGAIN");
+        SmartLoc.SetLocalizedText(menuButton.gameObject, "txt","MENU");
         SmartLoc.SetLocalizedTextField(title, "GAME OVER");
         SmartLoc.SetLocalizedText(videoButton.gameObject, "txt", "WRITE A REVIEW");
     }
@@ -37,9 +37,9 @@ public class GameOverScreen : ZALTANOPanel
 
     void AddListeners()
 	{
-		retryZALTANORaycaster.onClick.AddListener(OnRetry);
-		menuZALTANORaycaster.onClick.AddListener(OnMenu);
-        continueZALTANORaycaster.onClick.AddListener(OnContinue);
+		retryButton.onClick.AddListener(OnRetry);
+		menuButton.onClick.AddListener(OnMenu);
+        continueButton.onClick.AddListener(OnContinue);
         onPanelWillBeShown += OnShow;
         videoButton.onClick.AddListener(OnVideoButtonClick);
     }
@@ -119,11 +119,11 @@ public class GameOverScreen : ZALTANOPanel
         if (!GameManager.Instance.data.reviewed) return;
         videoButton.gameObject.SetActive(false);
 
-        RectTransform rt = retryZALTANORaycaster.transform.GetComponent<RectTransform>();
-        retryZALTANORaycaster.transform.localPosition = new Vector3(rt.localPosition.x, -39, rt.localPosition.z);
+        RectTransform rt = retryButton.transform.GetComponent<RectTransform>();
+        retryButton.transform.localPosition = new Vector3(rt.localPosition.x, -39, rt.localPosition.z);
 
-        RectTransform rtBody = menuZALTANORaycaster.transform.GetComponent<RectTransform>();
-        menuZALTANORaycaster.transform.localPosition =  new Vector3(rtBody.localPosition.x, -39, rtBody.localPosition.z);
+        RectTransform rtBody = menuButton.transform.GetComponent<RectTransform>();
+        menuButton.transform.localPosition =  new Vector3(rtBody.localPosition.x, -39, rtBody.localPosition.z);
         RectTransform rtTitle = title.transform.GetComponent<RectTransform>();
 
         title.transform.localPosition = new Vector3(rtTitle.localPosition.x, 68, rtTitle.localPosition.z);

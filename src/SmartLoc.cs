@@ -147,12 +147,10 @@ public class SmartLoc : MonoBehaviour
 		txtComp.text = GetLocalizedText (originalText);
 	}
 
-	public static void SetLocalizedTextField (Text gameObject, string originalText)
+	public static void SetLocalizedTextField (Text txtComp, string originalText)
 	{
-		var txtComp = gameObject;
 		// "<BR>" markers in table values become line breaks; SetLocalizedText does not do this.
-		var text = GetLocalizedText (originalText).Replace ("<BR>", "\n");
-		txtComp.text = text;
+		txtComp.text = GetLocalizedText (originalText).Replace ("<BR>", "\n");
 	}
 
 	Language GetLanguage (string name)

@@ -1,4 +1,4 @@
-public static class GPGSlds
+public static class GPGSIds
 {
 	/// <summary>
 	/// Const strings are copied into callers at compile time; rebuild dependents after editing
