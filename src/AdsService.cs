@@ -111,7 +111,7 @@ public class AdsService : MonoBehaviour {
 
 		RateUsRestController api = RateUsRestController.SharedInstance();
 		if (api) {
-			api.onDownloadComplete += new EventHandler(ReloadAdConfig);
+			api.onDownloadComplete += ReloadAdConfig;
 			jsonList = api.GetNagData();
 		}
 		ShowAdmobBannerAtBottom ();

@@ -28,7 +28,7 @@ public class Controller : MonoBehaviour {
     }
 
     public void SetAnimationTrigger(string trigger) {
-        Debug.Log(string.Format("{0}", trigger));
+        Debug.Log(trigger);
         anim.SetBool("idle", false);
         anim.SetTrigger(trigger);
     }

@@ -369,7 +369,7 @@ public class FighterSelector:ZALTANO.ZALTANOPanel
 
 	void OnPurchaseFail (string obj)
 	{
-		Debug.LogError (string.Format ("{0}", obj));
+		Debug.LogError (obj);
 	}
 
 	void OnPurchaseSuceeded (string id)
@@ -394,16 +394,13 @@ public class FighterSelector:ZALTANO.ZALTANOPanel
 	void OnBackButtonClick ()
 	{
 		Hide ();
-		Action onActionDone = OnActionFinish;
-		GameManager.Instance.UI.mainMenu.Show (onActionDone);
+		GameManager.Instance.UI.mainMenu.Show (OnActionFinish);
 		GameManager.Instance.sound.StartMusic (SoundManager.ThemeMode.MENU);
 		Analytics.LogEvent ("Fighter Selection Screen", "Button Event", "Back");
 	}
 
 	void OnActionFinish ()
 	{
-		AdsService ads = AdsService.SharedInstance ();
-
 	}
 
 	void OnVideoButtonClick () {

@@ -253,7 +253,7 @@ public class GameManager : MonoBehaviour
 		{
 			Fighter f = Instantiate(database.fighters[i]); //instatinate prefab
 			
-			GameObject weap = Instantiate(database.weaponChain) as GameObject;
+			GameObject weap = Instantiate(database.weaponChain);
 			weap.name = database.weaponChain.name;
 			weap.transform.parent = f.transform; //parent transforms in it
 			weap.transform.position = f.transform.FindChild("lower_arm_r/weaponPos").position;
@@ -281,11 +281,11 @@ public class GameManager : MonoBehaviour
 		enemyWeaponPool = new Weapon[database.weapons.Count];
 		for(int i = 0; i < database.weapons.Count; i++)
 		{
-			Weapon e = (Weapon)Instantiate(database.weapons[i]);
+			Weapon e = Instantiate(database.weapons[i]);
 			enemyWeaponPool[i] = e;
 			e.gameObject.SetActive(false);
 			
-			Weapon p = (Weapon)Instantiate(database.weapons[i]);
+			Weapon p = Instantiate(database.weapons[i]);
 			playerWeaponPool[i] = p;
 			p.gameObject.SetActive(false);
 		}
@@ -316,8 +316,7 @@ public class GameManager : MonoBehaviour
     {
         Instance.sound.StartMusic(SoundManager.ThemeMode.MENU, 1);
         UI.playScreen.Hide(true);
-        System.Action callback = OnActionFinishTournament;
-        UI.gameOverScreen.Show(callback, true, true);
+        UI.gameOverScreen.Show(OnActionFinishTournament, true, true);
 
         //Analytics for tournament mode ending event
         Analytics.LogEvent("Game Events", "Tournament Action", "Tournament Game Lost");
@@ -459,8 +458,8 @@ public class GameManager : MonoBehaviour
         player.Reset();
         player.Activate();
         // Both sides restart at 3 lives, matching the "FIRST TO 3 WINS" message.
-        currentTournament.currentOpponentLifes = 3;
-        currentTournament.playerLifes = 3;
+        currentTournament.currentOpponentLifes = Tournament.LIFES;
+        currentTournament.playerLifes = Tournament.LIFES;
         UI.playScreen.playerLifes.SetMaxLifes();
         UI.playScreen.enemyLifes.SetMaxLifes();
         isPlaying = true;
@@ -560,8 +559,7 @@ public class GameManager : MonoBehaviour
         {
             Instance.sound.StartMusic(SoundManager.ThemeMode.MENU, 1);
             UI.playScreen.Hide(true);
-            System.Action callback = OnActionFinishEndless;
-            UI.winScreen.Show(callback, true, true);
+            UI.winScreen.Show(OnActionFinishEndless, true, true);
             // bestScore only changes here, when the endless run ends with the player's death.
             if (currentEndlessScore > data.bestScore)
             {
@@ -706,12 +704,12 @@ public class GameManager : MonoBehaviour
 
 	public void ShowRewardedVideo()
 	{
-		Debug.Log(string.Format("{0}", "ShowRewardedVideo"));
+		Debug.Log("ShowRewardedVideo");
 	}
 	
 	public void Buy10Lifes()
 	{
-		Debug.Log(string.Format("{0}", "Buy10Lifes"));
+		Debug.Log("Buy10Lifes");
 	}
 
     public void SetPlayer(Fighter newPlayer)
@@ -907,13 +905,11 @@ public class GameManager : MonoBehaviour
 		DelayRealtime(DisableFighters, 0.5f);
         if(showAd)
         {
-            System.Action callback = OnActionFinishForVideo;
-            UI.mainMenu.Show(callback, true, true);
+            UI.mainMenu.Show(OnActionFinishForVideo, true, true);
         }
         else
         {
-            System.Action callback = OnActionFinish;
-            UI.mainMenu.Show(callback, true, true);
+            UI.mainMenu.Show(OnActionFinish, true, true);
         }
 		UI.playScreen.Hide(true);
 		ZALTANO.ZALTANOPanel.ClearHistory();

@@ -63,8 +63,7 @@ public class GameOverScreen : ZALTANOPanel
 		if (isAnimating == false)
 		{
 			Hide(true);
-			bool showAd = false;
-			GameManager.Instance.GoToMainMenu(showAd);
+			GameManager.Instance.GoToMainMenu(false);
 		}
 
 

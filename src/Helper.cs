@@ -92,6 +92,6 @@ public static class Helper
 	{
 		joint.autoConfigureConnectedAnchor = false;
 		Vector3 anchor = joint.transform.TransformPoint(joint.anchor);
-		joint.connectedAnchor = joint.connectedBody != null ? (Vector2)joint.connectedBody.transform.InverseTransformPoint(anchor) : (Vector2)anchor;
+		joint.connectedAnchor = joint.connectedBody != null ? joint.connectedBody.transform.InverseTransformPoint(anchor) : anchor;
 	}
 }

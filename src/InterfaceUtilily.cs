@@ -467,7 +467,7 @@ public class InterfaceUtilily : MonoBehaviour
         {
             if (obj.GetComponent<T>() != null)
             {
-                GameObject instance = UnityEngine.Object.Instantiate(obj) as GameObject;
+                GameObject instance = UnityEngine.Object.Instantiate(obj);
                 // Copies the asset name so instances do not carry the "(Clone)" suffix.
                 instance.name = obj.name;
                 instance.transform.SetParent(continer.transform);
@@ -485,7 +485,7 @@ public class InterfaceUtilily : MonoBehaviour
         target.x = target.x - origin.x;
         target.y = target.y - origin.y;
         // Converts radians to degrees. Atan2 gives (-180,180], and 0 points along +x.
-        var result = Mathf.Atan2(target.y, target.x) * 57.29578f;
+        var result = Mathf.Atan2(target.y, target.x) * Mathf.Rad2Deg;
         return normalize ? To180Angle(result) : result;
     }
 
@@ -494,7 +494,7 @@ public class InterfaceUtilily : MonoBehaviour
         Vector3 mouse = GetMouse();
         mouse.x = mouse.x - origin.x;
         mouse.y = mouse.y - origin.y;
-        var result = Mathf.Atan2(mouse.y, mouse.x) * 57.29578f;
+        var result = Mathf.Atan2(mouse.y, mouse.x) * Mathf.Rad2Deg;
         return normalize ? To180Angle(result) : result;
     }
 

@@ -70,11 +70,11 @@ public class PlayScreen : ZALTANOPanel {
         hitButton = transform.FindChild("hit_button").GetComponent<ZALTANOButton>();
         scoreText = transform.FindChild("score_text").GetComponent<Text>();
         messageText = transform.FindChild("message_text").GetComponent<Text>();
-        playerLifes = new LifeBar(transform.FindChild("playerLifes").GetComponent<RectTransform>(), 3);
+        playerLifes = new LifeBar(transform.FindChild("playerLifes").GetComponent<RectTransform>(), Tournament.LIFES);
         pauseImage = transform.FindChild("pause_image").GetComponent<Image>();
         bestText = transform.FindChild("best_text").GetComponent<Text>();
         pauseZALTANORaycaster = transform.FindChild("pause_zaltaNoRaycaster").GetComponent<ZALTANORaycaster>();
-        enemyLifes = new LifeBar(transform.FindChild("enemyLifes").GetComponent<RectTransform>(), 3);
+        enemyLifes = new LifeBar(transform.FindChild("enemyLifes").GetComponent<RectTransform>(), Tournament.LIFES);
     }
 
     private void AddListeners() {
@@ -111,13 +111,9 @@ public class PlayScreen : ZALTANOPanel {
     }
 
     public void SetScore(int score, int best) {
-        string s1 = SmartLoc.GetLocalizedText("SCORE");
-        string s2 = SmartLoc.GetLocalizedText("BEST");
         // Produces text like "SCORE : 12", with the label localized.
-        string s3 = s1 +" : "+ score.ToString();
-        string s4 = s2 +" : "+ best.ToString();
-        scoreText.text = s3;
-        bestText.text = s4;
+        scoreText.text = SmartLoc.GetLocalizedText("SCORE") +" : "+ score.ToString();
+        bestText.text = SmartLoc.GetLocalizedText("BEST") +" : "+ best.ToString();
     }
 
     /// <summary>

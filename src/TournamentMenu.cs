@@ -204,8 +204,7 @@ public class TournamentMenu : ZALTANOPanel
         adsSrv.ShowBanner();
         // While an interstitial is showing, Fight stays hidden until OnInterstitialAdClosed turns
         // it back on.
-        bool hasInter = adsSrv.ShowInterstitialWithBackup("TOURNAMENT_GAME",
-                                                          new System.Action(OnInterstitialAdClosed));
+        bool hasInter = adsSrv.ShowInterstitialWithBackup("TOURNAMENT_GAME", OnInterstitialAdClosed);
         if (hasInter)
         {
             nextButton.gameObject.SetActive(false);

@@ -60,7 +60,7 @@ public class WUIElement : MonoBehaviour
     /// <param name="phase">Phase.</param>
     public void RaiseTouchEvent(TouchPhase phase)
     {
-        Debug.Log(string.Format("{0}", phase));
+        Debug.Log(phase);
         switch (phase)
         {
             case TouchPhase.Began:

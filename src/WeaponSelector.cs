@@ -197,7 +197,7 @@ public class WeaponSelector : ZALTANOPanel {
 	}
 	void OnPurchaseFail(string obj)
 	{
-		Debug.LogError(string.Format("{0}", obj));
+		Debug.LogError(obj);
 	}
 	void OnPurchaseSuceeded(string id)
 	{
@@ -307,12 +307,10 @@ public class WeaponSelector : ZALTANOPanel {
 	void OnBackButtonClick()
 	{
 		Hide(true);
-		System.Action callback = OnActionFinish;
-		GameManager.Instance.UI.fighterSelector.Show(callback, true, true);
+		GameManager.Instance.UI.fighterSelector.Show(OnActionFinish, true, true);
 		Analytics.LogEvent("Weapon Selector Screen", "Button Event", "Back");
 	}
 	void OnActionFinish()
 	{
-		AdsService service = AdsService.SharedInstance();
 	}
 }

@@ -143,7 +143,7 @@ public class ZALTANOCoins : ZALTANO.ZALTANOElement {
         step = (to + from - to) / steps;
         targetTo = to + from;
         targetFrom = 0;
-        StartCoroutine(Emission((int)Mathf.RoundToInt(steps)));
+        StartCoroutine(Emission(Mathf.RoundToInt(steps)));
 
 
 
